@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Yellow emoji with its own animation and sound.
+/// </summary>
+public class ClassicCryEmoji : CryEmojiBase {
+
+    public override void EmojiSelected()
+    {
+        animator.Play("Yellow");
+        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout1");
+        selectedImg.SetActive(true);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Brown emoji with its own animation and sound.
+/// </summary>
+public class MonkeyCryEmoji : CryEmojiBase {
+
+    public override void EmojiSelected()
+    {
+        animator.Play("Brown");
+        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout2");
+        selectedImg.SetActive(true);
+    }
+}

@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using StartScene;
+
+/// <summary>
+/// A click opens the chapter page.
+/// </summary>
+public class NCAImgHandler : MonoBehaviour , IPointerClickHandler {
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        Singleton<UICanvasManager>.Instance.ShowChapterPage();
+    }
+    // Use this for initialization
+    void Start () {
+		
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

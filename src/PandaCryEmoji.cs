@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Green emoji with its own animation and sound.
+/// </summary>
+public class PandaCryEmoji : CryEmojiBase {
+
+    public override void EmojiSelected()
+    {
+        animator.Play("Green");
+        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout3");
+        selectedImg.SetActive(true);
+    }
+}
