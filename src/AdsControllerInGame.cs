@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using EasyMessageSystem;
 using StartScene;
-using LevelDes;
+using LevelType = LevelDes.LevelType;
 
 /// <summary>
 /// Decides after each win, fail or reset whether to show a full-screen ad, and on the win dialog

@@ -168,7 +168,7 @@ public class Character : MonoBehaviour {
 		int styleIndex = -1;
 		// Daily challenge takes the skin from today's group; other levels take the number before
 		// the first '_' of the level id, e.g. "3_12" gives 3 (BasketBall).
-		if(GameDataManager.instance.getLevelType() == LevelType.DailyChallenge) {
+		if(GameDataManager.instance.getLevelType() == GameDataManager.VALUE_LEVEL_TYPE_DAILY_CHALLENGE) {
 			styleIndex = DailyChallengeLevelGroupToSkin.getSkinIndexViaLevelGroup(DailyChallengeDataManager.Instance.TodayGroup);
 		} else {
 			string levelForGameScene = GameDataManager.instance.getLevelForGameScene();
@@ -207,8 +207,8 @@ public class Character : MonoBehaviour {
 		
 		faceAnimator = faceObj.GetComponent<Animator>();
 		
-		if(LevelDes.LevelDes.instance.mainLevelIndex > 0) {
-			faceDress.sprite = getHatSprite(LevelDes.LevelDes.instance.mainLevelIndex);
+		if(LevelDes.instance.mainLevelIndex > 0) {
+			faceDress.sprite = getHatSprite(LevelDes.instance.mainLevelIndex);
 		}
 	}
 	
@@ -222,8 +222,8 @@ public class Character : MonoBehaviour {
             .gameObject;
 		monkeyObj.SetActive(true);
 		monkeyAnimator = monkeyObj.GetComponent<Animator>();
-		if(LevelDes.LevelDes.instance.mainLevelIndex > 0) {
-			monkeyDress.sprite = getHatSprite(LevelDes.LevelDes.instance.mainLevelIndex);
+		if(LevelDes.instance.mainLevelIndex > 0) {
+			monkeyDress.sprite = getHatSprite(LevelDes.instance.mainLevelIndex);
 		}
 	}
 
@@ -235,8 +235,8 @@ public class Character : MonoBehaviour {
             .gameObject;
 		pandaObj.SetActive(true);
 		pandaAnimator = pandaObj.GetComponent<Animator>();
-		if(LevelDes.LevelDes.instance.mainLevelIndex > 0) {
-			pandaDress.sprite = getHatSprite(LevelDes.LevelDes.instance.mainLevelIndex);
+		if(LevelDes.instance.mainLevelIndex > 0) {
+			pandaDress.sprite = getHatSprite(LevelDes.instance.mainLevelIndex);
 		}
 	}
 	
@@ -246,7 +246,7 @@ public class Character : MonoBehaviour {
 		Transform spriteTrans = transform.Find("Sprite");
 		spriteTrans.GetComponent<SpriteRenderer>().sprite = basketballRes;
 		
-		Sprite faceSprite = getHatSprite(LevelDes.LevelDes.instance.mainLevelIndex);
+		Sprite faceSprite = getHatSprite(LevelDes.instance.mainLevelIndex);
 		if(faceSprite != null) {
 			spriteTrans.GetComponent<SpriteRenderer>().sprite = faceSprite;
 		}

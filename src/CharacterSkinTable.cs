@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using LevelDes;
 
 /// <summary>
 /// Skin lookup by main level and level index, made on first use and kept across scene loads.

@@ -605,7 +605,7 @@ public class GameController : MonoBehaviour
 
             for (int i = 0; i < ts.allDashed.Length; i++)
             {
-                Vector2[] tempPoint = DashedHandler.getDashedPositionFromSprite(ts.allDashed[i]);
+                Vector2[] tempPoint = GameSlider.getDashedPositionFromSprite(ts.allDashed[i]);
                 totalTutorialPoint += InkHelper.TutorialPathPointToInk(tempPoint.Length);
             }
 

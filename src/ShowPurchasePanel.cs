@@ -20,7 +20,7 @@ public class ShowPurchasePanel : MonoBehaviour
         // adsValid being false means ad removal was already bought.
         if (GameDataManager.instance.adsValid())
         {
-            IAPManager.instance.iap("com.line.physics.comics.noads", onBuyNoAdsFinish);
+            IAPManager.instance.iap("com.line.physics.comics.noads", onBuyNoAdsFinish, null);
         }
         else
         {

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 
 [ExecuteInEditMode]
 public class TutorialSetting : MonoBehaviour {
+    public enum TutorialType { Common, OnRequest }   // OnRequest: hint hidden until the player asks for it
 
     [Header("提示标记")]
     public TutorialType tutorialType;
@@ -52,7 +53,7 @@ public class TutorialSetting : MonoBehaviour {
 
         for (int i = 0; i < allDashed.Length; i++)
         {           
-            Vector2[] arr = DashedHandler.getDashedPositionFromSprite(allDashed[i]);
+            Vector2[] arr = GameSlider.getDashedPositionFromSprite(allDashed[i]);
             totalPathPoints +=  arr.Length;
             Vector3[] temp = new Vector3[arr.Length];
             for (int j = 0; j < arr.Length; j++)

@@ -1,0 +1,161 @@
+// The engine's part of a run: starts the stand-in engine, runs the game's start, then plays the
+// commands of a file (or standard input), one a line, and prints what the screen would show.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		TextReader input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+		EngineHost.Boot(GameStart.Launch);
+		Firebase.Messaging.FirebaseMessaging.DeliverToken("host-device-token");
+		string line;
+		while ((line = input.ReadLine()) != null)
+		{
+			string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0 || w[0].StartsWith("#"))
+			{
+				continue;
+			}
+			Console.WriteLine("> " + line.Trim());
+			try
+			{
+				Run(w);
+			}
+			catch (Exception e)
+			{
+				Console.WriteLine("Error: " + e.Message);
+			}
+		}
+		return 0;
+	}
+
+	static void Run(string[] w)
+	{
+		switch (w[0])
+		{
+			case "wait": EngineHost.Run(F(w[1])); break;
+			case "click": EngineHost.Click(Get(w[1])); EngineHost.Step(); break;
+			case "tap": Drag(new[] { new Vector3(F(w[1]), F(w[2])) }); break;
+			case "drag":
+				var points = new List<Vector3>();
+				for (int i = 1; i + 1 < w.Length; i += 2)
+				{
+					points.Add(new Vector3(F(w[i]), F(w[i + 1])));
+				}
+				Drag(points.ToArray());
+				break;
+			case "key": EngineHost.PressKey(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Step(); break;
+			case "contact": EngineHost.Contact(Get(w[1]), Get(w[2])); EngineHost.Step(); break;
+			case "pause": EngineHost.Pause(true); EngineHost.Step(); break;
+			case "resume": EngineHost.Pause(false); EngineHost.Step(); break;
+			case "ads": GoogleMobileAds.Api.AdsHost.Mode = w[1]; break;
+			case "push": Firebase.Messaging.FirebaseMessaging.DeliverMessage(w[1], string.Join(" ", w.Skip(2))); break;
+			case "edit": Edit(w[1]); break;
+			case "show": Show(Get(w[1]).transform, w[1], 0); break;
+			case "prefs":
+				foreach (string key in PlayerPrefs.AllKeys().OrderBy(k => k))
+				{
+					Console.WriteLine(key + " = " + PlayerPrefs.GetString(key, PlayerPrefs.GetFloat(key, 0).ToString()));
+				}
+				break;
+			default: Console.WriteLine("Error: unknown command " + w[0]); break;
+		}
+	}
+
+	static float F(string s)
+	{
+		return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	/// <summary>
+	/// A hierarchy path, else the first object of that name (an instance's name may end in "(Clone)").
+	/// </summary>
+	static GameObject Get(string path)
+	{
+		GameObject go = EngineHost.Find(path);
+		if (go == null)
+		{
+			go = EngineHost.Roots().SelectMany(r => All(r.transform)).Select(t => t.gameObject)
+				.OrderBy(g => g.activeInHierarchy ? 0 : 1)
+				.FirstOrDefault(g => g.name == path || g.name == path + "(Clone)");
+		}
+		if (go == null)
+		{
+			throw new ArgumentException("no object " + path);
+		}
+		return go;
+	}
+
+	static IEnumerable<Transform> All(Transform t)
+	{
+		yield return t;
+		for (int i = 0; i < t.childCount; i++)
+		{
+			foreach (Transform c in All(t.GetChild(i)))
+			{
+				yield return c;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Press at the first world point, move through the others a frame each, release.
+	/// </summary>
+	static void Drag(Vector3[] points)
+	{
+		foreach (Vector3 p in points)
+		{
+			EngineHost.SetMouse(EngineHost.WorldToScreen(p), true);
+			EngineHost.Step();
+		}
+		EngineHost.SetMouse(EngineHost.WorldToScreen(points[points.Length - 1]), false);
+		EngineHost.Step();
+	}
+
+	/// <summary>
+	/// Opens a level prefab in the editor host: nothing plays, only edit-mode scripts run.
+	/// </summary>
+	static void Edit(string level)
+	{
+		foreach (GameObject root in EngineHost.Roots())
+		{
+			UnityEngine.Object.DestroyImmediate(root);
+		}
+		Application.isEditor = true;
+		Application.isPlaying = false;
+		UnityEngine.Object.Instantiate(Resources.Load<GameObject>("line_physics/levels/" + level)).name = level;
+		EngineHost.Step();
+	}
+
+	static void Show(Transform t, string path, int depth)
+	{
+		GameObject go = t.gameObject;
+		var values = new List<string> { go.activeInHierarchy ? "active" : "inactive" };
+		foreach (Component c in go.GetComponents<Component>())
+		{
+			switch (c)
+			{
+				case Text x: values.Add("text=\"" + x.text + "\""); break;
+				case Image x: values.Add("fill=" + x.fillAmount + (x.sprite != null ? " sprite=" + x.sprite.name : "")); break;
+				case Slider x: values.Add("value=" + x.value); break;
+				case Animator x when x.currentState != null: values.Add("anim=" + x.currentState); break;
+				case SpriteRenderer x when x.sprite != null: values.Add("sprite=" + x.sprite.name); break;
+			}
+		}
+		Console.WriteLine(new string(' ', depth * 2) + path + " [" + string.Join(", ", values) + "]");
+		if (!go.activeInHierarchy && depth > 0)
+		{
+			return;
+		}
+		for (int i = 0; i < t.childCount; i++)
+		{
+			Show(t.GetChild(i), path + "/" + t.GetChild(i).name, depth + 1);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Physics tuning preset of a level (see Adjustment).
+/// </summary>
+public enum AdjustmentType
+{
+    Default,
+    Light,
+    Heavy
+}

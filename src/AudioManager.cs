@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Plays the named sound effects and the background music when the saved settings allow them.
+/// </summary>
+public class AudioManager : StartScene.Singleton<AudioManager>
+{
+    public AudioSource audioEffect;
+    public AudioSource audioBG;
+
+    private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
+
+    void Start()
+    {
+        if (GameDataManager.instance.getGameMusic())
+        {
+            audioBG.Play();
+        }
+    }
+
+    public void PlayAudioEffect(string name, float volume = 1f)
+    {
+        if (!GameDataManager.instance.getGameSound())
+        {
+            return;
+        }
+
+        AudioClip clip;
+        if (!clips.TryGetValue(name, out clip))
+        {
+            clip = Resources.Load<AudioClip>("line_physics/Audio/" + name);
+            clips[name] = clip;
+        }
+        audioEffect.PlayOneShot(clip, volume);
+    }
+}

@@ -1,0 +1,5 @@
+public enum AwardType
+{
+    Coin,
+    Skin
+}

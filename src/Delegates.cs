@@ -1,0 +1,4 @@
+public class Delegates
+{
+    public delegate void CallBackWith1Params<T>(T arg);
+}

@@ -1,0 +1,7 @@
+public enum LevelSkin
+{
+    Face,
+    Monkey,
+    Basketball,
+    Panda
+}

@@ -1,0 +1,6 @@
+public enum ObstacleType
+{
+    Green,
+    Yellow,
+    ConveyorBelt
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// Shape of an obstacle; Broken ones keep their own mass and drag.
+/// </summary>
+public enum Shape
+{
+    Square,
+    Circle,
+    Triangle,
+    Broken
+}

@@ -1,0 +1,131 @@
+using UnityEngine;
+using UnityEngine.UI;
+using EasyMessageSystem;
+using StartScene;
+
+/// <summary>
+/// The win dialog of a level: its stars, the coins of the stars not rewarded before, then its own
+/// popup when one is due (the level's skin box, else the prize wheel once per level). It reports
+/// with "windialog_finish_handle_box" whether it opened a popup.
+/// </summary>
+public class WinDialog : MonoBehaviour
+{
+    public GameObject[] starObjs;
+    public Text coinText;
+    public DressBoxDialog dressBoxDialog;
+
+    private string skinName;
+
+    public void show(int stars)
+    {
+        for (int i = 0; i < starObjs.Length; i++)
+        {
+            starObjs[i].SetActive(i < stars);
+        }
+
+        coinText.text = "+" + rewardCoins(stars);
+
+        EventMessage msg = new EventMessage();
+        msg.param = showSkinBoxIfDue() || showTurntableIfDue();
+        EventManager.instance.notify("windialog_finish_handle_box", msg);
+    }
+
+    private int rewardCoins(int stars)
+    {
+        int mainOrder = LevelDes.instance.mainOrder;
+        int order = LevelDes.instance.order;
+        int coins = 0;
+        for (int k = 1; k <= stars; k++)
+        {
+            if (!GameDataManager.instance.didGetLevelStarsReward(mainOrder, order, k))
+            {
+                coins += GameDataManager.starsToCoins[k];
+                GameDataManager.instance.setLevelStarsRewardStatus(mainOrder, order, k, true);
+            }
+        }
+
+        if (coins > 0)
+        {
+            SkinShopDataManager.Instance.AddCoin(coins);
+            GameDataManager.instance.addLevelRestCoins(mainOrder, order, -coins);
+        }
+        return coins;
+    }
+
+    private bool showSkinBoxIfDue()
+    {
+        skinName = CharacterSkinTable.instance.getSkinName(LevelDes.instance.mainOrder, LevelDes.instance.order);
+        if (skinName == null || !GameDataManager.instance.isLevelSkinBoxVaild(LevelDes.instance.mainOrder, LevelDes.instance.order))
+        {
+            return false;
+        }
+
+        dressBoxDialog.gameObject.SetActive(true);
+        return true;
+    }
+
+    private bool showTurntableIfDue()
+    {
+        if (!GameDataManager.instance.getLevelTurntableStatus(LevelDes.instance.mainOrder, LevelDes.instance.order))
+        {
+            return false;
+        }
+
+        GameDataManager.instance.setLevelTurntableStatus(LevelDes.instance.mainOrder, LevelDes.instance.order, false);
+        Instantiate(Resources.Load<GameObject>("line_physics/Pre/TurnTablePanel"), GameObject.Find("Canvas").transform);
+        return true;
+    }
+
+    /// <summary>
+    /// The skin box's open button: a rewarded video, then the box opens and its skin is unlocked.
+    /// </summary>
+    public void openSkinBox()
+    {
+        if (!GameDataManager.instance.isLevelSkinBoxVaild(LevelDes.instance.mainOrder, LevelDes.instance.order))
+        {
+            return;
+        }
+
+        if (!AdsManager.instance.isRewardedVideoValid(AdsHelper.ADMOB_REWARDVIDEO_ID))
+        {
+            GameUIController.instance.showToast("There is no rewarded video.");
+            return;
+        }
+
+        muteAudio(true);
+        AdsManager.instance.rewardedVideo(AdsHelper.ADMOB_REWARDVIDEO_ID, onSkinBoxVideoFinish, () => muteAudio(false));
+    }
+
+    private void onSkinBoxVideoFinish()
+    {
+        muteAudio(false);
+        SkinShopDataManager.Instance.UnlockSkin(skinName);
+        GameDataManager.instance.setLevelSkinBoxStatus(LevelDes.instance.mainOrder, LevelDes.instance.order, true);
+        dressBoxDialog.openBox();
+    }
+
+    /// <summary>
+    /// The skin box's close (and skip) button.
+    /// </summary>
+    public void closeSkinBox()
+    {
+        dressBoxDialog.gameObject.SetActive(false);
+        EventManager.instance.notify("gameuicontroller_popup_in_windialog_close", null);
+    }
+
+    /// <summary>
+    /// Mutes the enabled channels during a rewarded video, as GameUIController does.
+    /// </summary>
+    private void muteAudio(bool mute)
+    {
+        if (GameDataManager.instance.getGameSound())
+        {
+            Singleton<AudioManager>.Instance.audioEffect.mute = mute;
+        }
+
+        if (GameDataManager.instance.getGameMusic())
+        {
+            Singleton<AudioManager>.Instance.audioBG.mute = mute;
+        }
+    }
+}

@@ -1,0 +1,19 @@
+// Stands in for the Firebase Unity SDK core (Firebase.FirebaseApp): dependencies are always available.
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+	public enum DependencyStatus { Available, UnavailableOther }
+
+	public enum LogLevel { Verbose, Debug, Info, Warning, Error, Assert }
+
+	public sealed class FirebaseApp
+	{
+		public static LogLevel LogLevel { get; set; }
+
+		public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
+		{
+			return Task.FromResult(DependencyStatus.Available);
+		}
+	}
+}
