@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Twin of SliderObstacle on a LineSlider: runs along the line's points at the line's speed,
-/// turning at an end, or going round when the line is closed.
+/// turning at an end, or going round when the line is closed. Play mode only.
 /// </summary>
 public class LineSliderObstacle : Obstacle
 {
@@ -21,29 +21,22 @@ public class LineSliderObstacle : Obstacle
     {
         base.Start();
 
-        if (Application.isPlaying)
-        {
-            lineSlider.addSliderObstacle(this);
-            rotation = transform.rotation;
+        lineSlider.addSliderObstacle(this);
+        rotation = transform.rotation;
 
-            // As SliderObstacle.fix: heavy, dynamic and without gravity, so it pushes the ball aside.
-            Rigidbody2D body = GetComponent<Rigidbody2D>();
-            GetComponent<Collider2D>().sharedMaterial = Adjustment.instance.sliderObstaclePhysicsMaterial2D;
-            body.sharedMaterial = Adjustment.instance.sliderObstaclePhysicsMaterial2D;
-            body.bodyType = RigidbodyType2D.Dynamic;
-            body.mass = 9999f;
-            body.gravityScale = 0;
-        }
+        // As SliderObstacle.fix: heavy, dynamic and without gravity, so it pushes the ball aside.
+        Rigidbody2D body = GetComponent<Rigidbody2D>();
+        GetComponent<Collider2D>().sharedMaterial = Adjustment.instance.sliderObstaclePhysicsMaterial2D;
+        body.sharedMaterial = Adjustment.instance.sliderObstaclePhysicsMaterial2D;
+        body.bodyType = RigidbodyType2D.Dynamic;
+        body.mass = 9999f;
+        body.gravityScale = 0;
     }
 
     void Update()
     {
         base.Update();
-
-        if (Application.isPlaying)
-        {
-            transform.rotation = rotation;
-        }
+        transform.rotation = rotation;
     }
 
     void FixedUpdate()

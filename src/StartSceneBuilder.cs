@@ -245,9 +245,10 @@ public static class StartSceneBuilder
 		wheel.gameObject.AddComponent<TurnTable>().faces = faceSprites;
 		wheel.gameObject.AddComponent<DialImitation>();
 
-		StartClickHandler start = SceneKit.add<StartClickHandler>("StartBtn", root);
-		SceneKit.image("Anim", start.transform).gameObject.AddComponent<Animator>();
-		start.gameObject.AddComponent<Button>().onClick.AddListener(start.OnPointerClick);
+		Button startBtn = SceneKit.button("StartBtn", root, null);
+		StartClickHandler start = startBtn.gameObject.AddComponent<StartClickHandler>();
+		startBtn.onClick.AddListener(start.OnPointerClick);
+		SceneKit.image("Anim", startBtn.transform).gameObject.AddComponent<Animator>();
 
 		Button video = SceneKit.button("VideoSpinBtn", root, panel.OnSpinAgainClick, false);
 		SceneKit.text("Text", video.transform, "Spin Again");
@@ -257,9 +258,9 @@ public static class StartSceneBuilder
 		SceneKit.image("Pointer", root);
 		SceneKit.button("CloseBtn", root, panel.OnClosedClick);
 
-		AwardPanelController award = SceneKit.add<AwardPanelController>("AwardPanel", root);
+		AwardPanelController award = SceneKit.ui("AwardPanel", root).gameObject.AddComponent<AwardPanelController>();
 		award.faces = faceSprites;
-		SkinAwardPanel skinPanel = SceneKit.add<SkinAwardPanel>("SkinAwardPanel", award.transform, false);
+		SkinAwardPanel skinPanel = SceneKit.ui("SkinAwardPanel", award.transform, false).gameObject.AddComponent<SkinAwardPanel>();
 		skinPanel.gameObject.AddComponent<Animator>();
 		award.SkinPanelGO = skinPanel.gameObject;
 		award.skinFace = SceneKit.image("Face", skinPanel.transform);

@@ -53,6 +53,7 @@ public class LevelObjectRulesTests
         EngineHost.Run(0.75f);
         Assert.InRange(block.transform.position.x, 1.4f, 1.6f);
         Assert.Equal(0, block.transform.position.y);
+        clear(block);
     }
 
     [Fact]
@@ -64,5 +65,12 @@ public class LevelObjectRulesTests
         EngineHost.Run(2.5f);
         Assert.InRange(block.transform.position.x, 0.99f, 1.01f);
         Assert.InRange(block.transform.position.y, 0.4f, 0.6f);
+        clear(block);
+    }
+
+    static void clear(GameObject block)
+    {
+        Object.DestroyImmediate(block.GetComponent<LineSliderObstacle>().lineSlider.gameObject);
+        Object.DestroyImmediate(block);
     }
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
 			Transform old = tr;
 			var rt = new RectTransform { go = this, lpos = old.lpos, lrot = old.lrot, lscale = old.lscale, parent_ = old.parent };
 			rt.children.AddRange(old.children);
-			foreach (var ch in rt.children) ch.parent = rt;
+			foreach (var ch in rt.children) ch.parent_ = rt;
 			if (old.parent != null) old.parent.children[old.parent.children.IndexOf(old)] = rt;
 			comps[0] = tr = rt;
 			old.destroyed = true;

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// Boots the game once per test run, as the example does, and drives it like a player.
+/// </summary>
+public static class GameHarness
+{
+    static bool booted;
+
+    public static void Boot()
+    {
+        if (!booted)
+        {
+            booted = true;
+            // Table tests may have filled the order table before the launch does.
+            GameDataManager.chapterAndLevels.Clear();
+            EngineHost.Boot(GameStart.Launch);
+        }
+        EngineHost.Step();
+    }
+
+    /// <summary>Loads a scene and runs a few frames so that Start has run.</summary>
+    public static void Load(string scene)
+    {
+        Boot();
+        EngineHost.Boot(() => UnityEngine.SceneManagement.SceneManager.LoadScene(scene));
+        EngineHost.Run(0.1f);
+    }
+
+    public static void PlayLevel(string level)
+    {
+        Boot();
+        GameDataManager.instance.setLevelType(0);
+        GameDataManager.instance.setLevelForGameScene(level);
+        Load("game");
+    }
+
+    public static GameObject Find(string path)
+    {
+        GameObject go = EngineHost.Find(path);
+        Xunit.Assert.True(go != null, "no object " + path);
+        return go;
+    }
+
+    public static void Click(string path)
+    {
+        EngineHost.Click(Find(path));
+        EngineHost.Step();
+    }
+
+    public static string Text(string path)
+    {
+        return Find(path).GetComponent<UnityEngine.UI.Text>().text;
+    }
+}
