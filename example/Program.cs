@@ -61,7 +61,13 @@ public static class Program
 			case "prefs":
 				foreach (string key in PlayerPrefs.AllKeys().OrderBy(k => k))
 				{
-					Console.WriteLine(key + " = " + PlayerPrefs.GetString(key, PlayerPrefs.GetFloat(key, 0).ToString()));
+					string value = PlayerPrefs.GetString(key, null);
+					if (value == null)
+					{
+						int i = PlayerPrefs.GetInt(key, int.MinValue);
+						value = i != int.MinValue ? i.ToString() : PlayerPrefs.GetFloat(key).ToString();
+					}
+					Console.WriteLine(key + " = " + value);
 				}
 				break;
 			default: Console.WriteLine("Error: unknown command " + w[0]); break;

@@ -44,11 +44,12 @@ public static class DashedPathHelper
     }
 
     /// <summary>
-    /// At an end of the path both nearest points lie on the same side of current.
+    /// At an end of the path both nearest points lie on the same side of current, nearly in a line
+    /// (under 60 degrees apart), so a right-angled corner is not taken for an end.
     /// </summary>
     public static bool isOnEdge(Vector2 current, Vector2 a, Vector2 b)
     {
-        return Vector2.Dot(a - current, b - current) > 0;
+        return Vector2.Dot((a - current).normalized, (b - current).normalized) > 0.5f;
     }
 
     /// <summary>

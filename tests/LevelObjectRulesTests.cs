@@ -17,6 +17,8 @@ public class LevelObjectRulesTests
         Assert.Contains(dots[0], inner);
         Assert.Contains(dots[2], inner);
         Assert.False(DashedPathHelper.isOnEdge(dots[1], inner[0], inner[1]));
+        // A right-angled corner is no end.
+        Assert.False(DashedPathHelper.isOnEdge(dots[3], dots[2], dots[3] + new Vector2(0, 0.15f)));
 
         Assert.Equal(dots[0], DashedPathHelper.decidePosition(dots[1], DashedPathHelper.MoveDir.Default, dots[2], dots[0]));
         Assert.Equal(dots[2], DashedPathHelper.decidePosition(dots[1], DashedPathHelper.MoveDir.RightBottom, dots[0], dots[2]));
