@@ -152,6 +152,7 @@ public static class Program
 				case Slider x: values.Add("value=" + x.value); break;
 				case Animator x when x.currentState != null: values.Add("anim=" + x.currentState); break;
 				case SpriteRenderer x when x.sprite != null: values.Add("sprite=" + x.sprite.name); break;
+				case Rigidbody2D x: values.Add("body=" + x.bodyType); break;
 			}
 		}
 		Console.WriteLine(new string(' ', depth * 2) + path + " [" + string.Join(", ", values) + "]");

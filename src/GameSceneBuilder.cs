@@ -11,7 +11,7 @@ using UnityEngine.UI;
 //     TopMenu: TopBarBg, TopBarBgForIphoneX, Home, Restart, LevelLabel, Hint (Icon, HighLight),
 //       Difficulty (HardIcon, HardText, HardText2)
 //     InkContent: InkBar, InkNumber
-//     DifficultyLabel (Icon, Text, PassText), ChallengeBanner/Text
+//     DifficultyLabel (Icon, Text, PassText), ChallengeBanner (Label "Challenge", Text: the number)
 //     WinDialog: Bg, Texture, Stars/Star1..3, Coins, NativeContainer, NativeAdsPosition, Next,
 //       Hint (AdsIcon), RemoveAds, Shop, OtherChapter
 //     FailDialog: Bg, Texture, Hint (AdsIcon, HighLight), Restart, Home
@@ -101,7 +101,9 @@ public static class GameSceneBuilder
 		SceneKit.image("Icon", ui.difficultyLable.transform);
 		ui.difficultyText = SceneKit.text("Text", ui.difficultyLable.transform);
 		ui.difficultyPassText = SceneKit.text("PassText", ui.difficultyLable.transform);
-		ui.challengeTextOnBegin = SceneKit.text("Text", SceneKit.ui("ChallengeBanner", canvas, false));
+		Transform banner = SceneKit.ui("ChallengeBanner", canvas, false);
+		SceneKit.text("Label", banner, "Challenge");
+		ui.challengeTextOnBegin = SceneKit.text("Text", banner);
 
 		ui.winDialog = SceneKit.add<WinDialog>("WinDialog", canvas, false);
 		Transform win = ui.winDialog.transform;
@@ -274,7 +276,7 @@ public static class GameSceneBuilder
 
 			box = SceneKit.add<BoxDialog>("BoxDialog", dialog, false);
 			box.treasureEffect = treasure(box.transform);
-			box.lable = SceneKit.text("Label", box.transform);
+			box.lable = SceneKit.text("Label", box.transform, "Tap to open");
 			SceneKit.button("Open", box.transform, box.openBox);
 			box.closeBtn = SceneKit.button("CloseBtn", box.transform, box.close).gameObject;
 		}

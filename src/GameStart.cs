@@ -3,7 +3,7 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The launch, once per process: registers the two scenes and the prefabs, makes the SDK and data
-/// init calls, then opens the Start scene.
+/// init calls, then opens the scene START_SCENE names (default Start; the tools: ScreenShot, demo_menu).
 /// </summary>
 public static class GameStart
 {
@@ -18,7 +18,8 @@ public static class GameStart
 		launched = true;
 
 		EngineHost.RegisterScene("Start", StartSceneBuilder.Build);
-		EngineHost.RegisterScene("game", GameSceneBuilder.Build);
+		EngineHost.RegisterScene("game", ToolScenes.Game);
+		ToolScenes.Register();
 		LevelPrefabs.Register();
 		StartSceneBuilder.RegisterPrefabs();
 
@@ -45,6 +46,6 @@ public static class GameStart
 		// Its static constructor creates the object that shows an ad on return to the app.
 		AppStatusController status = AppStatusController.instance;
 
-		SceneManager.LoadScene("Start");
+		SceneManager.LoadScene(System.Environment.GetEnvironmentVariable("START_SCENE") ?? "Start");
 	}
 }

@@ -62,9 +62,182 @@ public static class LevelPrefabs
 	{
 		switch (name)
 		{
+			case "1_2":
+				conveyorBelt(level);
+				// One direction flag more than hints, as left after removing a hint: the editor trims it.
+				level.GetComponent<Level>().tutorialSetting.isRevert = new[] { true, false };
+				break;
+			case "1_3":
+				gateWay(level);
+				break;
+			case "1_4":
+				slider(level);
+				break;
+			case "1_5":
+				lineSlider(level);
+				break;
+			case "1_6":
+				spring(level);
+				break;
+			case "1_7":
+				obstacle<YellowObstacle>("YellowObstacle", level, ObstacleType.Yellow, RigidbodyType2D.Dynamic);
+				break;
+			case "1_8":
+				obstacle<GreenObstacle>("GreenObstacle", level, ObstacleType.Green, RigidbodyType2D.Static);
+				break;
 			default:
 				break;
 		}
+	}
+
+	/// <summary>
+	/// A belt 4 long at half size: its outline, top and bottom belts (kinematic boxes) and end
+	/// wheels (kinematic circles); the belt lays them out by its length.
+	/// </summary>
+	static void conveyorBelt(Transform level)
+	{
+		ConveyorBelt belt = SceneKit.add<ConveyorBelt>("ConveyorBelt", level);
+		belt.transform.localPosition = new Vector3(0, -0.5f, 0);
+		belt.friction = 0.4f;
+		belt.conveyorBeltSpeed = 2;
+		belt.conveyorBeltSize = 0.5f;
+		belt.conveyorBeltLength = 4;
+		belt.decay = 0.9f;
+		belt.outline = sprite("Outline", belt.transform);
+		belt.outlineTop = beltPart<ConveyorBeltSquare>("OutlineTop", belt.transform, 0.45f);
+		belt.outlineBottom = beltPart<ConveyorBeltSquare>("OutlineBottom", belt.transform, -0.45f);
+		belt.leftCircle = beltPart<ConveyorBeltCircle>("LeftCircle", belt.transform, 0);
+		belt.rightCircle = beltPart<ConveyorBeltCircle>("RightCircle", belt.transform, 0);
+	}
+
+	static T beltPart<T>(string name, Transform belt, float y) where T : Component
+	{
+		GameObject go = SceneKit.obj(name, belt);
+		go.transform.localPosition = new Vector3(0, y, 0);
+		go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+		if (typeof(T) == typeof(ConveyorBeltCircle))
+		{
+			go.AddComponent<CircleCollider2D>();
+		}
+		else
+		{
+			go.AddComponent<BoxCollider2D>().size = new Vector2(1, 0.1f);
+		}
+		return go.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// Two purple gates: the left one faces right, the right one up and left.
+	/// </summary>
+	static void gateWay(Transform level)
+	{
+		GateWay gw = SceneKit.add<GateWay>("GateWay", level);
+		gw.hideTime = 0.5f;
+		gw.gateColor = GateColor.Purple;
+		gw.GateWay1Rotation = 0;
+		gw.GateWay2Rotation = 135;
+		gate("Gate1", gw.transform, new Vector3(-1.5f, 0.3f, 0));
+		gate("Gate2", gw.transform, new Vector3(1.5f, 0.3f, 0));
+	}
+
+	/// <summary>
+	/// Children as GateWay reads them: 0 FrontEdge (trigger), 1 BackEdge, 2 SpawnPoint (in front),
+	/// 3-6 the colour variants in GateColor order, 7 Gush (animator, three sprites).
+	/// </summary>
+	static void gate(string name, Transform gateWay, Vector3 at)
+	{
+		GatewayObstacle g = SceneKit.add<GatewayObstacle>(name, gateWay);
+		g.transform.localPosition = at;
+		EdgeCollider2D front = SceneKit.add<EdgeCollider2D>("FrontEdge", g.transform);
+		front.isTrigger = true;
+		front.points = new[] { new Vector2(0.2f, -0.3f), new Vector2(0.2f, 0.3f) };
+		front.gameObject.AddComponent<FrontEdge>();
+		SceneKit.add<EdgeCollider2D>("BackEdge", g.transform).gameObject.AddComponent<BackEdge>();
+		g.spawnPoint = SceneKit.obj("SpawnPoint", g.transform).transform;
+		g.spawnPoint.localPosition = new Vector3(0.4f, 0, 0);
+		foreach (string colour in System.Enum.GetNames(typeof(GateColor)))
+		{
+			Transform variant = SceneKit.obj(colour, g.transform).transform;
+			sprite("Ring", variant);
+			sprite("Light", variant);
+		}
+		g.gush = SceneKit.obj("Gush", g.transform, false);
+		g.gush.AddComponent<Animator>();
+		for (int i = 1; i <= 3; i++)
+		{
+			sprite("Gush" + i, g.gush.transform);
+		}
+	}
+
+	/// <summary>
+	/// A straight dotted path with its points as the editor saves them (level at the origin), and
+	/// a block on it.
+	/// </summary>
+	static void slider(Transform level)
+	{
+		SpriteRenderer path = dashed("GameSlider", level, new[] { new Vector2(-1.2f, 0), new Vector2(1.2f, 0) });
+		path.transform.localPosition = new Vector3(0, 0.3f, 0);
+		GameSlider gs = path.gameObject.AddComponent<GameSlider>();
+		gs.pathSprite = path.sprite;
+		gs.speed = 1;
+		gs.allPoints.AddRange(GameSlider.getDashedPositionFromSprite(path));
+
+		SliderObstacle so = block<SliderObstacle>("SliderObstacle", level, new Vector3(0.5f, 0.4f, 0));
+		so.slider = gs;
+		so.pointFlag1 = SceneKit.obj("PointFlag1", so.transform);
+		so.pointFlag2 = SceneKit.obj("PointFlag2", so.transform);
+	}
+
+	/// <summary>
+	/// A closed rectangular line (last point on the first, as the editor saves it) and a block on it.
+	/// </summary>
+	static void lineSlider(Transform level)
+	{
+		GameObject line = SceneKit.obj("LineSlider", level);
+		line.transform.localPosition = new Vector3(0, 0.3f, 0);
+		line.AddComponent<EdgeCollider2D>().points = new[] { new Vector2(-1, -0.5f), new Vector2(1, -0.5f), new Vector2(1, 0.5f), new Vector2(-1, 0.5f), new Vector2(-1, -0.5f) };
+		line.AddComponent<LineRenderer>();
+		LineSlider ls = line.AddComponent<LineSlider>();
+		ls.speed = 1;
+		ls.isClosed = true;
+		ls.jointSprite = sprite("LineSliderJoint", null).gameObject;
+		block<LineSliderObstacle>("LineSliderObstacle", level, new Vector3(0, -0.4f, 0)).lineSlider = ls;
+	}
+
+	static T block<T>(string name, Transform level, Vector3 at) where T : Component
+	{
+		SpriteRenderer sr = sprite(name, level);
+		sr.transform.localPosition = at;
+		sr.gameObject.AddComponent<BoxCollider2D>();
+		sr.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+		return sr.gameObject.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// A free spring 2 long at 0.6 size, laid out as the editor saves it.
+	/// </summary>
+	static void spring(Transform level)
+	{
+		SpringObstacle s = SceneKit.add<SpringObstacle>("SpringObstacle", level);
+		s.transform.localPosition = new Vector3(0, -1, 0);
+		s.transform.localScale = Vector3.one * 0.6f;
+		s.length = 2;
+		s.size = 0.6f;
+		s.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+		s.boxCollider2D = s.gameObject.AddComponent<BoxCollider2D>();
+		s.fixedJoint2D = s.gameObject.AddComponent<FixedJoint2D>();
+		s.bg = sprite("Bg", s.transform);
+		s.texture = sprite("Texture", s.transform);
+		s.texture.sortingOrder = 1;
+		s.bg.size = s.texture.size = s.boxCollider2D.size = new Vector2(2, 1);
+	}
+
+	static void obstacle<T>(string name, Transform level, ObstacleType type, RigidbodyType2D body) where T : Obstacle
+	{
+		T o = block<T>(name, level, new Vector3(0, -0.3f, 0));
+		o.GetComponent<Rigidbody2D>().bodyType = body;
+		o.obstacleType = type;
+		o.shape = Shape.Square;
 	}
 
 	static GameObject character()
@@ -181,17 +354,18 @@ public static class LevelPrefabs
 	}
 
 	/// <summary>
-	/// A dashed hint: its sprite's physics shapes are small squares, one a dash, along hintPath.
+	/// A dashed line: its sprite's physics shapes are small squares, one a dash, along the path (hintPath by default).
 	/// </summary>
-	static SpriteRenderer dashed(string name, Transform parent)
+	static SpriteRenderer dashed(string name, Transform parent, Vector2[] path = null)
 	{
+		path = path ?? hintPath;
 		List<Vector2[]> shapes = new List<Vector2[]>();
 		Vector2 dx = new Vector2(0.03f, 0);
 		Vector2 dy = new Vector2(0, 0.03f);
-		for (int i = 1; i < hintPath.Length; i++)
+		for (int i = 1; i < path.Length; i++)
 		{
-			Vector2 a = hintPath[i - 1];
-			Vector2 b = hintPath[i];
+			Vector2 a = path[i - 1];
+			Vector2 b = path[i];
 			int n = (int)(Vector2.Distance(a, b) / DashStep + 0.5f);
 			for (int j = 0; j < n; j++)
 			{

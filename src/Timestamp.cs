@@ -1,12 +1,15 @@
 using System;
+using UnityEngine;
 
 public static class Timestamp
 {
+    static readonly long launch = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
     /// <summary>
-    /// Unix epoch milliseconds.
+    /// Unix epoch milliseconds: the launch time plus the engine's unscaled time since.
     /// </summary>
     public static long getTimestamp()
     {
-        return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        return launch + (long)(Time.realtimeSinceStartup * 1000);
     }
 }

@@ -51,6 +51,8 @@ public class UICanvasManager : StartScene.Singleton<UICanvasManager>
                 ShowStartPage();
                 break;
         }
+        // The mode says where the player comes back from; a later launch opens the start page.
+        CustomPlayerPrefs.SetInt("LoadStartSceneMode", 0);
     }
 
     private void ShowPage(GameObject page)
