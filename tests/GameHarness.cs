@@ -15,6 +15,7 @@ public static class GameHarness
             // Table tests may have filled the order table before the launch does.
             GameDataManager.chapterAndLevels.Clear();
             EngineHost.Boot(GameStart.Launch);
+            EngineHost.Run(0.1f);
         }
         EngineHost.Step();
     }

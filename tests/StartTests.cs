@@ -15,9 +15,12 @@ public class StartTests
     public void LaunchingTwiceDoesTheOneTimeWorkOnce()
     {
         GameHarness.Boot();
+        CustomPlayerPrefs.DeleteAll();
+        GameDataManager.instance.finishLevel(1, 1, 0.1f);
         EngineHost.Boot(GameStart.Launch);
-        Assert.Equal(4, GameDataManager.chapterAndLevels.Count);
-        Assert.True(GameDataManager.instance.didInitDataForShopSys());
+        Assert.Equal(0f, SkinShopDataManager.Instance.GetTotalCoin());
+        Assert.Equal(33, GameDataManager.chapterAndLevels[1]);
+        CustomPlayerPrefs.DeleteAll();
     }
 
     [Fact]
