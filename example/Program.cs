@@ -51,7 +51,13 @@ public static class Program
 				Drag(points.ToArray());
 				break;
 			case "key": EngineHost.PressKey(Enum.Parse<KeyCode>(w[1], true)); EngineHost.Step(); break;
-			case "contact": EngineHost.Contact(Get(w[1]), Get(w[2])); EngineHost.Step(); break;
+			case "contact":
+				// A touch: the two meet for a frame, then part.
+				GameObject a = Get(w[1]), b = Get(w[2]);
+				EngineHost.Contact(a, b);
+				EngineHost.Step();
+				EngineHost.EndContact(a, b);
+				break;
 			case "pause": EngineHost.Pause(true); EngineHost.Step(); break;
 			case "resume": EngineHost.Pause(false); EngineHost.Step(); break;
 			case "ads": GoogleMobileAds.Api.AdsHost.Mode = w[1]; break;
@@ -139,10 +145,18 @@ public static class Program
 		EngineHost.Step();
 	}
 
+	static string R(float f) => Math.Round(f, 3).ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+	static string V(Vector3 v) => "(" + R(v.x) + ", " + R(v.y) + ")";
+
 	static void Show(Transform t, string path, int depth)
 	{
 		GameObject go = t.gameObject;
 		var values = new List<string> { go.activeInHierarchy ? "active" : "inactive" };
+		if (!(t is RectTransform))
+		{
+			values.Add("pos=" + V(t.position) + " rot=" + R(t.eulerAngles.z) + " scale=" + V(t.localScale));
+		}
 		foreach (Component c in go.GetComponents<Component>())
 		{
 			switch (c)
@@ -151,8 +165,11 @@ public static class Program
 				case Image x: values.Add("fill=" + x.fillAmount + (x.sprite != null ? " sprite=" + x.sprite.name : "")); break;
 				case Slider x: values.Add("value=" + x.value); break;
 				case Animator x when x.currentState != null: values.Add("anim=" + x.currentState); break;
-				case SpriteRenderer x when x.sprite != null: values.Add("sprite=" + x.sprite.name); break;
-				case Rigidbody2D x: values.Add("body=" + x.bodyType); break;
+				case SpriteRenderer x:
+					values.Add((x.enabled ? "" : "hidden ") + "sprite=" + (x.sprite != null ? x.sprite.name : "none") + " color=(" + R(x.color.r) + ", " + R(x.color.g) + ", " + R(x.color.b) + ") size=" + V(x.size) + " layer=" + x.sortingLayerName + "/" + x.sortingOrder);
+					break;
+				case Rigidbody2D x: values.Add("body=" + x.bodyType + " mass=" + R(x.mass) + " velocity=" + V(x.velocity)); break;
+				case Collider2D x: values.Add(c.GetType().Name + (x.enabled ? "" : " off") + (x.isTrigger ? " trigger" : "")); break;
 			}
 		}
 		Console.WriteLine(new string(' ', depth * 2) + path + " [" + string.Join(", ", values) + "]");

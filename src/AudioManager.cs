@@ -21,7 +21,7 @@ public class AudioManager : StartScene.Singleton<AudioManager>
 
     public void PlayAudioEffect(string name, float volume = 1f)
     {
-        if (false)
+        if (!GameDataManager.instance.getGameSound())
         {
             return;
         }

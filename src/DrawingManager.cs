@@ -17,7 +17,7 @@ public class DrawingManager : MonoBehaviour
     public List<Vector2> newVerticies = new List<Vector2>();
 
     /// <summary>
-    /// Whether the current press may draw: ink was left when it began.
+    /// Whether the current press may draw: ink for a segment was left when it began.
     /// </summary>
     [HideInInspector]
     public bool canDraw;
@@ -49,7 +49,8 @@ public class DrawingManager : MonoBehaviour
     {
         newVerticies.Clear();
         InkController ink = GameController.instance.inkController;
-        canDraw = ink.usedInk < ink.limitInk;
+        // Ink for at least one segment; a stroke cut at the limit leaves a rounding rest.
+        canDraw = ink.limitInk - ink.usedInk >= InkHelper.drawingManagerLineToInk(minDistance);
         if (!canDraw)
         {
             return;

@@ -69,7 +69,9 @@ public static class GameSceneBuilder
 		// Kept across scenes: the copy a later game scene makes removes itself.
 		GameObject fb = root(roots, "FBNativePanel");
 		fb.AddComponent<Canvas>();
-		fb.AddComponent<FBNativePanel>().panel = SceneKit.ui("Panel", fb.transform).gameObject;
+		RectTransform fbPanel = SceneKit.ui("Panel", fb.transform);
+		fbPanel.sizeDelta = new Vector2(1000, 700);
+		fb.AddComponent<FBNativePanel>().panel = fbPanel.gameObject;
 
 		GameObject canvasGo = root(roots, "Canvas");
 		Transform canvas = canvasGo.AddComponent<Canvas>().transform;
@@ -115,6 +117,7 @@ public static class GameSceneBuilder
 		ads.winElesInWinDialog = new[] { stars.gameObject, ui.winDialog.coinText.gameObject };
 		ads.nativeContainer = SceneKit.ui("NativeContainer", win);
 		ads.nativeContainer.gameObject.AddComponent<LayoutElement>();
+		ads.nativeContainer.sizeDelta = new Vector2(900, 600);
 		ads.nativeAdsPosition = SceneKit.ui("NativeAdsPosition", win);
 		SceneKit.button("Next", win, ui.nextLevel);
 		Button winHint = SceneKit.button("Hint", win, ui.getHintViaVideoAdsInWinDialog);
@@ -177,6 +180,7 @@ public static class GameSceneBuilder
 		dress.closeBtn = SceneKit.button("CloseBtn", dress.transform, ui.winDialog.closeSkinBox).gameObject;
 
 		ads.admobNativePanel = SceneKit.ui("AdmobNativePanel", canvas, false).gameObject.AddComponent<AdmobNativePanel>();
+		ads.admobNativePanel.GetComponent<RectTransform>().sizeDelta = new Vector2(1000, 700);
 		ads.admobNativePanel.headline = SceneKit.text("Headline", ads.admobNativePanel.transform);
 		ads.admobNativePanel.body = SceneKit.text("Body", ads.admobNativePanel.transform);
 		ads.admobNativePanel.callToAction = SceneKit.text("CallToAction", ads.admobNativePanel.transform);

@@ -81,11 +81,10 @@ public class LevelObjectTests
         Transform block = Level("1_4").Find("SliderObstacle");
         EngineHost.Run(1.5f);
         float before = block.position.x;
-        Assert.True(before < -0.9f, before.ToString());
+        Assert.True(before < -0.9f);
+        // 0.1 on to the end, then back.
         EngineHost.Run(0.5f);
-        Assert.True(block.position.x > -1.14f && block.position.x < before);
-        EngineHost.Run(0.5f);
-        Assert.True(block.position.x > before);
+        Assert.InRange(block.position.x, -0.8f, -0.6f);
         Assert.Equal(y, block.position.y, 3);
     }
 
@@ -186,6 +185,7 @@ public class LevelObjectTests
         GameHarness.Boot();
         string dir = Application.dataPath + "/Resources/line_physics/LevelScreenShots";
         System.DateTime start = System.DateTime.UtcNow.AddSeconds(-1);
+        bool existed = Directory.Exists(dir);
         try
         {
             GameHarness.Load("ScreenShot");
@@ -205,6 +205,10 @@ public class LevelObjectTests
             GameDataManager.chapterAndLevels.Clear();
             GameDataManager.InitOrderTable(FirebaseRemoteConfig.instance.getLevelOrder());
             GameHarness.Load("Start");
+            if (!existed)
+            {
+                Directory.Delete(dir, true);
+            }
         }
     }
 
@@ -213,6 +217,8 @@ public class LevelObjectTests
     {
         GameHarness.Boot();
         CustomPlayerPrefs.DeleteAll();
+        // Today's daily levels, as the launch picks them.
+        typeof(DailyChallengeDataManager).GetMethod("InitTodayData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(DailyChallengeDataManager.Instance, null);
         try
         {
             GameHarness.Load("demo_menu");

@@ -89,6 +89,7 @@ public class PanelTests
         Assert.Equal("skin1_1", Skins.GetChapterSkinID(1));
         Assert.True(GameHarness.Find(Shop + "Panels/Panel1/Content/1/Using").activeSelf);
         Assert.False(GameHarness.Find(Shop + "Panels/Panel1/Content/1/PurchaseBtn").activeSelf);
+        Assert.False(GameHarness.Find(Shop + "Panels/Panel1/Content/3/Using").activeSelf);
         Assert.Equal("design sale_1", GameAnalyticsSDK.GameAnalytics.Events.Last());
         CustomPlayerPrefs.DeleteAll();
     }
@@ -97,14 +98,16 @@ public class PanelTests
     public void ATabSlidesItsPanelInAndSelectEquipsForThatChapterOnly()
     {
         Fresh();
-        Skins.UnlockSkin("skin1_5");
+        Skins.UnlockSkin("skin2_8");
         Skins.UnlockSkin("skin3_2");
-        Skins.SetChapterSkinID(1, "skin1_5");
+        Skins.SetChapterSkinID(2, "skin2_8");
         OpenStart(4);
-        // The equipped item is scrolled into view and marked.
-        Assert.True(GameHarness.Find(Shop + "Panels/Panel1/Content/5/Using").activeSelf);
+        // Chapter 2's equipped item is marked and scrolled into the 1335-high view: the content (1980
+        // high, y -990 at its top, so 645 at most) shows item 8, 1490 to 1940 from its top.
+        Assert.True(GameHarness.Find(Shop + "Panels/Panel2/Content/8/Using").activeSelf);
         Assert.True(GameHarness.Find(Shop + "Panels/Panel3/Content/2/SelectBtn").activeSelf);
-        Assert.True(GameHarness.Find(Shop + "Panels/Panel1/Content").GetComponent<RectTransform>().anchoredPosition.y > -1000f);
+        float scroll = GameHarness.Find(Shop + "Panels/Panel2/Content").GetComponent<RectTransform>().anchoredPosition.y + 990;
+        Assert.InRange(scroll, 1940 - 1335, 645);
 
         GameHarness.Click(Shop + "Tab3");
         EngineHost.Run(0.6f);
@@ -116,9 +119,9 @@ public class PanelTests
 
         GameHarness.Click(Shop + "Panels/Panel3/Content/2/SelectBtn");
         Assert.Equal("skin3_2", Skins.GetChapterSkinID(3));
-        Assert.Equal("skin1_5", Skins.GetChapterSkinID(1));
+        Assert.Equal("skin2_8", Skins.GetChapterSkinID(2));
         Assert.True(GameHarness.Find(Shop + "Panels/Panel3/Content/2/Using").activeSelf);
-        Assert.True(GameHarness.Find(Shop + "Panels/Panel1/Content/5/Using").activeSelf);
+        Assert.True(GameHarness.Find(Shop + "Panels/Panel2/Content/8/Using").activeSelf);
         CustomPlayerPrefs.DeleteAll();
     }
 

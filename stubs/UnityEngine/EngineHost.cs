@@ -137,6 +137,7 @@ namespace UnityEngine
 			if (i < 0) return;
 			bool trigger = contacts[i].trigger;
 			contacts.RemoveAt(i);
+			if (Object.IsNull(a) || Object.IsNull(b)) return;
 			if (trigger) { SendTo(a, "OnTriggerExit2D", Col(b)); SendTo(b, "OnTriggerExit2D", Col(a)); }
 			else { SendTo(a, "OnCollisionExit2D", new Collision2D(b, a)); SendTo(b, "OnCollisionExit2D", new Collision2D(a, b)); }
 		});
