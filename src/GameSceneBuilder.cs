@@ -18,7 +18,7 @@ using UnityEngine.UI;
 //     DailyChallengeWinDialog, DailyChallengeFailDialog: Bg, Texture, Cups/Cup1..3/Won, Progress,
 //       ProgressBar, Cup, Home, BoxDialog (TreasureEffect, Label, Open, CloseBtn)
 //     GoToOtherChapterDialog: Go, Close
-//     DressBoxDialog: TreasureEffect, Label, Open, CloseBtn
+//     DressBoxDialog: TreasureEffect, Label, Open, Skip, CloseBtn
 //     AdmobNativePanel (Headline, Body, CallToAction), RatingPanel (Star1..5, Close),
 //     GoPandadomPanel/Close, Toast/Text, InputBlocker, FadeImg
 //   The level is instantiated by GameController as "<name>(Clone)", its ball "Character" and
@@ -177,6 +177,8 @@ public static class GameSceneBuilder
 		dress.treasureEffect = treasure(dress.transform);
 		dress.lable = SceneKit.text("Label", dress.transform);
 		SceneKit.button("Open", dress.transform, ui.winDialog.openSkinBox);
+		// "No thanks": the box closes unopened.
+		SceneKit.button("Skip", dress.transform, ui.winDialog.closeSkinBox);
 		dress.closeBtn = SceneKit.button("CloseBtn", dress.transform, ui.winDialog.closeSkinBox).gameObject;
 
 		ads.admobNativePanel = SceneKit.ui("AdmobNativePanel", canvas, false).gameObject.AddComponent<AdmobNativePanel>();

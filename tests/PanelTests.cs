@@ -38,7 +38,10 @@ public class PanelTests
     static TurnTablePanelController WinFirstLevel()
     {
         GameHarness.PlayLevel("1_1");
-        EngineHost.Contact(GameController.instance.currentLevel.character.gameObject, GameController.instance.currentLevel.target.gameObject);
+        GameObject ball = GameController.instance.currentLevel.character.gameObject, target = GameController.instance.currentLevel.target.gameObject;
+        EngineHost.Contact(ball, target);
+        EngineHost.Step();
+        EngineHost.EndContact(ball, target);
         EngineHost.Run(2f);
         return GameHarness.Find(Wheel).GetComponent<TurnTablePanelController>();
     }
