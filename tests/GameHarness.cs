@@ -36,6 +36,17 @@ public static class GameHarness
         Load("game");
     }
 
+    /// <summary>Ads fill again and a rewarded video is loaded, whatever an earlier test left.</summary>
+    public static void VideoReady()
+    {
+        GoogleMobileAds.Api.AdsHost.Mode = "fill";
+        if (!AdsManager.instance.isRewardedVideoValid(AdsHelper.ADMOB_REWARDVIDEO_ID))
+        {
+            GoogleMobileAds.Api.RewardBasedVideoAd.Instance.LoadAd(new GoogleMobileAds.Api.AdRequest.Builder().Build(), AdsHelper.ADMOB_REWARDVIDEO_ID);
+            EngineHost.Run(0.05f);
+        }
+    }
+
     public static GameObject Find(string path)
     {
         GameObject go = EngineHost.Find(path);

@@ -312,6 +312,7 @@ public class PanelTests
         EngineHost.Run(0.2f);
         AudioManager audio = AudioManager.Instance;
         Assert.True(audio.audioBG.isPlaying);
+        GameHarness.VideoReady();
         EngineHost.Click(GameHarness.Find("Canvas/TopMenu/Hint"));
         Assert.True(audio.audioEffect.mute && audio.audioBG.mute);
         EngineHost.Run(0.2f);
