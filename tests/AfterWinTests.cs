@@ -78,22 +78,6 @@ public class AfterWinTests
         return GameHarness.Find(path).activeInHierarchy;
     }
 
-    static string Output(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter w = new StringWriter();
-        Console.SetOut(w);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return w.ToString();
-    }
-
     static int Shown(string output, string adId)
     {
         return Regex.Matches(output, "interstitial " + adId + " opened").Count;
@@ -117,7 +101,7 @@ public class AfterWinTests
         GameHarness.Click(Wheel + "CloseBtn");
         EngineHost.Run(0.5f);
         Assert.True(Active("Canvas/RatingPanel"));
-        string output = Output(() => GameHarness.Click("Canvas/RatingPanel/Star5"));
+        string output = GameHarness.Output(() => GameHarness.Click("Canvas/RatingPanel/Star5"));
         Assert.Contains("OpenURL: " + GameConfig.GAME_APPSTORE_URL, output);
         Assert.False(Active("Canvas/RatingPanel"));
         Assert.False(GameDataManager.instance.needRate());
@@ -133,14 +117,14 @@ public class AfterWinTests
         GameDataManager.instance.set3StarCountSinceLastRate(4);
         SetAdsState("adsCounter", 3);
         GameHarness.PlayLevel("1_15");
-        string output = Output(Win);
+        string output = GameHarness.Output(Win);
         Assert.True(Active("Canvas/RatingPanel"));
         Assert.Equal(0, Shown(output, AdsHelper.ADMOB_INTERSTITIAL_ID));
 
         GameHarness.Click("Canvas/RatingPanel/Star3");
         Assert.True(GameDataManager.instance.needRate());
         Assert.Equal(0, GameDataManager.instance.get3StarCountSinceLastRate());
-        Assert.Equal(1, Shown(Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
+        Assert.Equal(1, Shown(GameHarness.Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
     }
 
     [Fact]
@@ -202,14 +186,14 @@ public class AfterWinTests
         EngineHost.Boot(() => FirebaseRemoteConfig.instance.FetchDataAsync());
         GameHarness.PlayLevel("1_15");
         Assert.False(BannerVisible());
-        string output = Output(() =>
+        string output = GameHarness.Output(() =>
         {
             Restart();
             Restart();
             Restart();
         });
         Assert.Equal(0, Shown(output, AdsHelper.ADMOB_INTERSTITIAL_ID));
-        Assert.Equal(1, Shown(Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
+        Assert.Equal(1, Shown(GameHarness.Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
 
         GameHarness.Click("Canvas/TopMenu/Home");
         Assert.True(BannerVisible());
@@ -224,15 +208,15 @@ public class AfterWinTests
         try
         {
             GameHarness.PlayLevel("1_15");
-            Assert.Equal(0, Shown(Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
+            Assert.Equal(0, Shown(GameHarness.Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
             EngineHost.Run(20f);
-            Assert.Equal(0, Shown(Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
+            Assert.Equal(0, Shown(GameHarness.Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
             EngineHost.Run(15f);
-            Assert.Equal(1, Shown(Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
+            Assert.Equal(1, Shown(GameHarness.Output(Restart), AdsHelper.ADMOB_INTERSTITIAL_ID));
 
-            Assert.Equal(0, Shown(Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
+            Assert.Equal(0, Shown(GameHarness.Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
             Restart();
-            Assert.Equal(1, Shown(Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
+            Assert.Equal(1, Shown(GameHarness.Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
         }
         finally
         {
@@ -249,14 +233,14 @@ public class AfterWinTests
         try
         {
             GameHarness.PlayLevel("1_15");
-            Assert.Equal(1, Shown(Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
+            Assert.Equal(1, Shown(GameHarness.Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
             Restart();
-            string output = Output(Win);
+            string output = GameHarness.Output(Win);
             Assert.Equal(0, Shown(output, AdsHelper.ADMOB_INTERSTITIAL_ID));
             Assert.Equal(1, Shown(output, AdsHelper.ADMOB_STATIC_INTERSTITIAL_ID));
             Restart();
             EngineHost.Run(60f);
-            Assert.Equal(1, Shown(Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
+            Assert.Equal(1, Shown(GameHarness.Output(Win), AdsHelper.ADMOB_INTERSTITIAL_ID));
         }
         finally
         {
@@ -298,7 +282,7 @@ public class AfterWinTests
         Fresh(15);
         GameHarness.Load("Start");
         AdsManager.instance.adsFinishTime = 0;
-        Func<string> away = () => Output(() =>
+        Func<string> away = () => GameHarness.Output(() =>
         {
             EngineHost.Pause(true);
             EngineHost.Pause(false);
@@ -369,7 +353,7 @@ public class AfterWinTests
     public void PushTokenAndMessageAreLogged()
     {
         GameHarness.Boot();
-        string output = Output(() =>
+        string output = GameHarness.Output(() =>
         {
             FirebaseMessaging.DeliverToken("token-6");
             FirebaseMessaging.DeliverMessage("Hello", "Come back");

@@ -47,6 +47,23 @@ public static class GameHarness
         }
     }
 
+    /// <summary>What the game and the stand-ins print while the action runs.</summary>
+    public static string Output(System.Action action)
+    {
+        System.IO.TextWriter old = System.Console.Out;
+        System.IO.StringWriter w = new System.IO.StringWriter();
+        System.Console.SetOut(w);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            System.Console.SetOut(old);
+        }
+        return w.ToString();
+    }
+
     public static GameObject Find(string path)
     {
         GameObject go = EngineHost.Find(path);

@@ -55,22 +55,6 @@ public class PanelTests
         return wheel.RandomSelectedPrizes[slot];
     }
 
-    static string Log(Action act)
-    {
-        TextWriter old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return log.ToString();
-    }
-
     [Fact]
     public void ABuyTakesThePriceWhenTheCoinsSufficeElseOpensTheChestPanel()
     {
@@ -232,7 +216,7 @@ public class PanelTests
         GameHarness.Find(monkey);
         Assert.Equal(0, GameHarness.Find(content + "Holder3").transform.childCount);
 
-        Assert.Contains("Audio: play shout1", Log(() => GameHarness.Click(classic)));
+        Assert.Contains("Audio: play shout1", GameHarness.Output(() => GameHarness.Click(classic)));
         Assert.True(GameHarness.Find(classic + "/Selected").activeSelf);
         Assert.Equal("Yellow", GameHarness.Find(classic + "/Emoji").GetComponent<Animator>().currentState);
         Assert.True(GameHarness.Find(description).activeSelf);
@@ -293,7 +277,7 @@ public class PanelTests
         Fresh();
         GameDataManager.instance.setGameSound(false);
         GameDataManager.instance.setGameMusic(false);
-        string log = Log(() =>
+        string log = GameHarness.Output(() =>
         {
             OpenStart(0);
             GameHarness.Click("Canvas/StartPage/PlayBtn");
@@ -308,7 +292,7 @@ public class PanelTests
         {
             GameDataManager.instance.finishLevel(2, i, 0.1f);
         }
-        Assert.Contains("Audio: play music", Log(() => GameHarness.PlayLevel("1_1")));
+        Assert.Contains("Audio: play music", GameHarness.Output(() => GameHarness.PlayLevel("1_1")));
         EngineHost.Run(0.2f);
         AudioManager audio = AudioManager.Instance;
         Assert.True(audio.audioBG.isPlaying);
