@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -8,8 +7,6 @@ public class AudioManager : StartScene.Singleton<AudioManager>
 {
     public AudioSource audioEffect;
     public AudioSource audioBG;
-
-    private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
     void Start()
     {
@@ -26,12 +23,6 @@ public class AudioManager : StartScene.Singleton<AudioManager>
             return;
         }
 
-        AudioClip clip;
-        if (!clips.TryGetValue(name, out clip))
-        {
-            clip = Resources.Load<AudioClip>("line_physics/Audio/" + name);
-            clips[name] = clip;
-        }
-        audioEffect.PlayOneShot(clip, volume);
+        audioEffect.PlayOneShot(Resources.Load<AudioClip>("line_physics/Audio/" + name), volume);
     }
 }

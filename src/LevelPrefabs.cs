@@ -85,8 +85,6 @@ public static class LevelPrefabs
 			case "1_8":
 				obstacle<GreenObstacle>("GreenObstacle", level, ObstacleType.Green, RigidbodyType2D.Static);
 				break;
-			default:
-				break;
 		}
 	}
 

@@ -88,7 +88,9 @@ public class WinDialog : MonoBehaviour
 
         if (!AdsManager.instance.isRewardedVideoValid(AdsHelper.ADMOB_REWARDVIDEO_ID))
         {
-            GameUIController.instance.showToast("There is no rewarded video.");
+            EventMessage toast = new EventMessage();
+            toast.param = "There is no rewarded video.";
+            EventManager.instance.notify("gameuicontroller_toast_in_game", toast);
             return;
         }
 

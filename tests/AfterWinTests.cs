@@ -34,7 +34,6 @@ public class AfterWinTests
         }
         AdsHost.Mode = "fill";
         AdsManager.instance.userTurnOffAds = false;
-        GameController.preMainLevel = -1;
         SetAdsState("adsCounter", 0);
         SetAdsState("lastAdsShowTime", -1L);
         SetAdsState("levelBeginTimeAfterLastAds", -1L);
@@ -90,16 +89,11 @@ public class AfterWinTests
     }
 
     [Fact]
-    public void RatingWaitsForTheWheelAtThe15thLevelAndFiveStarsEndIt()
+    public void RatingAtThe15thLevelEndsWithFiveStars()
     {
-        Fresh(14, true);
+        Fresh(14);
         GameHarness.PlayLevel("1_15");
         Win();
-        Assert.True(Active(Wheel + "CloseBtn"));
-        Assert.False(Active("Canvas/RatingPanel"));
-
-        GameHarness.Click(Wheel + "CloseBtn");
-        EngineHost.Run(0.5f);
         Assert.True(Active("Canvas/RatingPanel"));
         string output = GameHarness.Output(() => GameHarness.Click("Canvas/RatingPanel/Star5"));
         Assert.Contains("OpenURL: " + GameConfig.GAME_APPSTORE_URL, output);

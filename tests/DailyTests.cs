@@ -9,7 +9,7 @@ public class DailyTests
     static DailyChallengeDataManager Dc => DailyChallengeDataManager.Instance;
 
     /// <summary>The launch's day check (it runs once, when the manager starts).</summary>
-    static void DayCheck()
+    public static void DayCheck()
     {
         typeof(DailyChallengeDataManager).GetMethod("InitTodayData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Dc, null);
     }
@@ -177,14 +177,7 @@ public class DailyTests
         EngineHost.Run(3f);
         Assert.Equal("hide", GameHarness.Find(il + "InterestingLevelCanvas/DynamicText").GetComponent<Animator>().currentState);
 
-        Vector3[] line = { new Vector3(-1.6f, 1), new Vector3(0, 0), new Vector3(1, -1) };
-        foreach (Vector3 p in line)
-        {
-            EngineHost.SetMouse(EngineHost.WorldToScreen(p), true);
-            EngineHost.Step();
-        }
-        EngineHost.SetMouse(EngineHost.WorldToScreen(line[2]), false);
-        EngineHost.Step();
+        GameHarness.Drag(-1.6f, 1, 0, 0, 1, -1);
         Assert.Equal(RigidbodyType2D.Dynamic, ball.bodyType);
 
         GameObject target = GameHarness.Find(il + "InterestingLevelEnvironment/InterestingLevelTarget");

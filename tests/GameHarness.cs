@@ -28,12 +28,27 @@ public static class GameHarness
         EngineHost.Run(0.1f);
     }
 
+    /// <summary>A level as its button starts it: no hint or retries carried over from an earlier test.</summary>
     public static void PlayLevel(string level)
     {
         Boot();
+        LevelDes.instance.needShowHint = false;
+        GameController.preMainLevel = -1;
         GameDataManager.instance.setLevelType(0);
         GameDataManager.instance.setLevelForGameScene(level);
         Load("game");
+    }
+
+    /// <summary>Presses at the first world point, moves through the others a frame each, releases.</summary>
+    public static void Drag(params float[] xy)
+    {
+        for (int i = 0; i < xy.Length; i += 2)
+        {
+            EngineHost.SetMouse(EngineHost.WorldToScreen(new Vector3(xy[i], xy[i + 1])), true);
+            EngineHost.Step();
+        }
+        EngineHost.SetMouse(EngineHost.WorldToScreen(new Vector3(xy[xy.Length - 2], xy[xy.Length - 1])), false);
+        EngineHost.Step();
     }
 
     /// <summary>Ads fill again and a rewarded video is loaded, whatever an earlier test left.</summary>

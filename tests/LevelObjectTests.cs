@@ -139,15 +139,9 @@ public class LevelObjectTests
             belt.conveyorBeltLength = 6;
             EngineHost.Step();
             Assert.Equal(-2.5f, belt.leftCircle.transform.localPosition.x, 3);
-        }
-        finally
-        {
-            EndEdit(level);
-        }
 
-        level = Edit("1_3");
-        try
-        {
+            EndEdit(level);
+            level = Edit("1_3");
             GateWay gateWay = level.GetComponentInChildren<GateWay>();
             gateWay.gateColor = GateColor.Blue;
             gateWay.GateWay2Rotation = 90;
@@ -155,15 +149,9 @@ public class LevelObjectTests
             Assert.True(gateWay.transform.Find("Gate2/Blue").gameObject.activeSelf);
             Assert.False(gateWay.transform.Find("Gate2/Purple").gameObject.activeSelf);
             Assert.Equal(90, gateWay.transform.Find("Gate2").eulerAngles.z, 3);
-        }
-        finally
-        {
-            EndEdit(level);
-        }
 
-        level = Edit("1_5");
-        try
-        {
+            EndEdit(level);
+            level = Edit("1_5");
             LineSlider line = level.GetComponentInChildren<LineSlider>();
             EdgeCollider2D edges = line.GetComponent<EdgeCollider2D>();
             edges.points = new[] { new Vector2(-1, -0.5f), new Vector2(1, -0.5f), new Vector2(1, 0.5f), new Vector2(-1, 0.4f) };
@@ -217,8 +205,7 @@ public class LevelObjectTests
     {
         GameHarness.Boot();
         CustomPlayerPrefs.DeleteAll();
-        // Today's daily levels, as the launch picks them.
-        typeof(DailyChallengeDataManager).GetMethod("InitTodayData", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(DailyChallengeDataManager.Instance, null);
+        DailyTests.DayCheck();
         try
         {
             GameHarness.Load("demo_menu");

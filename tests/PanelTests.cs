@@ -24,6 +24,8 @@ public class PanelTests
         GameHarness.Boot();
         CustomPlayerPrefs.DeleteAll();
         GoogleMobileAds.Api.AdsHost.Mode = "fill";
+        // A hint used by an earlier test would hide the top bar's hint button.
+        LevelDes.instance.needShowHint = false;
     }
 
     static void Tap()
@@ -130,8 +132,9 @@ public class PanelTests
         Assert.True(Skins.IsSkinUnlock(first.content));
         Assert.True(GameHarness.Find(Wheel + "AwardPanel/SkinAwardPanel").activeSelf);
         Assert.Equal(first.content, GameHarness.Find(Wheel + "AwardPanel/SkinAwardPanel/Face/Hat").GetComponent<Image>().sprite.name);
+        // OK equips it for its own chapter: the wheel may hold other chapters' grade-4 skins too.
         GameHarness.Click(Wheel + "AwardPanel/SkinAwardPanel/OK");
-        Assert.Equal(first.content, Skins.GetChapterSkinID(1));
+        Assert.Equal(first.content, Skins.GetChapterSkinID(wheel.SkinChapter[first.content]));
 
         // The free spin is used; spin again needs a video, and adds 4 - grade to the credit.
         Tap();

@@ -13,33 +13,12 @@ public class PlayTests
 
     static string Level => LevelDes.instance.levelResName + "(Clone)";
 
-    /// <summary>A first play of the level: no hint and no retries carried over.</summary>
-    static void Play(string level)
-    {
-        GameHarness.Boot();
-        LevelDes.instance.needShowHint = false;
-        GameController.preMainLevel = -1;
-        GameHarness.PlayLevel(level);
-    }
-
     static void Fresh(string level)
     {
         GameHarness.Boot();
         CustomPlayerPrefs.DeleteAll();
         AdsHost.Mode = "fill";
-        Play(level);
-    }
-
-    /// <summary>Presses at the first world point, moves through the others a frame each, releases.</summary>
-    static void Drag(params float[] xy)
-    {
-        for (int i = 0; i < xy.Length; i += 2)
-        {
-            EngineHost.SetMouse(EngineHost.WorldToScreen(new Vector3(xy[i], xy[i + 1])), true);
-            EngineHost.Step();
-        }
-        EngineHost.SetMouse(EngineHost.WorldToScreen(new Vector3(xy[xy.Length - 2], xy[xy.Length - 1])), false);
-        EngineHost.Step();
+        GameHarness.PlayLevel(level);
     }
 
     static void Win()
@@ -64,7 +43,7 @@ public class PlayTests
     {
         Fresh("1_1");
         float coins = Coins;
-        Drag(-1, 0, -0.6f, 0);
+        GameHarness.Drag(-1, 0, -0.6f, 0);
         EngineHost.Contact(GameHarness.Find(Level + "/Character"), GameHarness.Find(Level + "/Target"));
         EngineHost.Run(1.1f);
         Assert.False(Active("Canvas/WinDialog"));
@@ -94,7 +73,7 @@ public class PlayTests
         EngineHost.Step();
         float half = GameHarness.Find("Canvas/InkContent/InkBar").GetComponent<UnityEngine.UI.Slider>().value;
         Assert.InRange(half, 0.85f, 0.87f);
-        Drag(2, 2);
+        GameHarness.Drag(2, 2);
         Assert.InRange(ink.usedInk, 29.9f, 30.1f);
         Assert.Equal("72%", GameHarness.Text("Canvas/InkContent/InkNumber"));
 
@@ -105,9 +84,9 @@ public class PlayTests
         Assert.Equal(RigidbodyType2D.Dynamic, GameController.instance.currentLevel.character.GetComponent<Rigidbody2D>().bodyType);
 
         // A long zigzag stops where the ink runs out; a later press draws nothing.
-        Drag(-2, 1, 2, 1, 2, 0, -2, 0, -2, -1, 2, -1);
+        GameHarness.Drag(-2, 1, 2, 1, 2, 0, -2, 0, -2, -1, 2, -1);
         Assert.InRange(ink.usedInk, ink.limitInk - 0.01f, ink.limitInk + 0.01f);
-        Drag(-2, -2, 2, -2);
+        GameHarness.Drag(-2, -2, 2, -2);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Line").Length);
         float coins = Coins;
         Win();
@@ -131,22 +110,22 @@ public class PlayTests
         Fresh("1_2");
         float coins = Coins;
         // 7 units of line: about half the ink, 2 stars.
-        Drag(-2, 3, 2, 3, 2, 0);
+        GameHarness.Drag(-2, 3, 2, 3, 2, 0);
         Win();
         Assert.Equal(2, Stars());
         Assert.Equal(coins + 25, Coins);
         float twoStars = GameDataManager.instance.getLevelUsedInk(1, 2);
 
-        Play("1_2");
-        Drag(-1, 0, -0.6f, 0);
+        GameHarness.PlayLevel("1_2");
+        GameHarness.Drag(-1, 0, -0.6f, 0);
         Win();
         Assert.Equal(3, Stars());
         Assert.Equal(coins + 50, Coins);
         Assert.Equal(0.03f, GameDataManager.instance.getLevelUsedInk(1, 2));
         Assert.False(Active("Canvas/TurnTablePanel(Clone)"));
 
-        Play("1_2");
-        Drag(-2, 3, 2, 3, 2, 0);
+        GameHarness.PlayLevel("1_2");
+        GameHarness.Drag(-2, 3, 2, 3, 2, 0);
         Win();
         Assert.Equal(2, Stars());
         Assert.Equal("+0", GameHarness.Text("Canvas/WinDialog/Coins"));
@@ -159,7 +138,7 @@ public class PlayTests
     public void ALevelWithASkinOffersItsBoxUntilOpened()
     {
         Fresh("1_3");
-        Drag(-1, 0, -0.6f, 0);
+        GameHarness.Drag(-1, 0, -0.6f, 0);
         Win();
         Assert.True(Active("Canvas/DressBoxDialog"));
         Assert.False(Active("Canvas/TurnTablePanel(Clone)"));
@@ -169,8 +148,8 @@ public class PlayTests
         GameHarness.Click("Canvas/DressBoxDialog/CloseBtn");
         Assert.False(Active("Canvas/DressBoxDialog"));
 
-        Play("1_3");
-        Drag(-1, 0, -0.6f, 0);
+        GameHarness.PlayLevel("1_3");
+        GameHarness.Drag(-1, 0, -0.6f, 0);
         Win();
         Assert.False(Active("Canvas/DressBoxDialog"));
     }
@@ -179,7 +158,7 @@ public class PlayTests
     public void TheEdgeBurstsTheBallAndTheFadeReloadsTheLevel()
     {
         Fresh("1_1");
-        Drag(-1, 0, -0.6f, 0);
+        GameHarness.Drag(-1, 0, -0.6f, 0);
         EngineHost.Contact(GameHarness.Find(Level + "/Character"), GameHarness.Find("GameController/GameEdges"));
         EngineHost.Step();
         Assert.Null(EngineHost.Find(Level + "/Character"));
@@ -205,7 +184,9 @@ public class PlayTests
         Assert.True(Active("Canvas/TopMenu/Hint/HighLight"));
 
         GameHarness.Click("Canvas/TopMenu/Home");
-        GameHarness.PlayLevel("1_1");
+        EngineHost.Run(0.2f);
+        GameHarness.Click("Canvas/LevelPage/Level1");
+        EngineHost.Run(0.2f);
         Assert.Equal(0, LevelDes.instance.retryCount);
     }
 
@@ -243,14 +224,14 @@ public class PlayTests
         {
             GameDataManager.instance.finishLevel(1, i, 0.1f);
         }
-        Play("1_16");
+        GameHarness.PlayLevel("1_16");
         Assert.Equal("HintWithVideo", GameHarness.Find("Canvas/TopMenu/Hint/Icon").GetComponent<UnityEngine.UI.Image>().sprite.name);
         AdsHost.Mode = "nofill";
         GameHarness.Click("Canvas/TopMenu/Hint");
         Assert.True(Active(Level + "/Tutorial/Dashed"));
         Assert.False(AdsManager.instance.isRewardedVideoValid(AdsHelper.ADMOB_REWARDVIDEO_ID));
 
-        Play("1_17");
+        GameHarness.PlayLevel("1_17");
         GameHarness.Click("Canvas/TopMenu/Hint");
         Assert.Equal("There is no rewarded video.", GameHarness.Text("Canvas/Toast/Text"));
         Assert.True(Active("Canvas/Toast"));
@@ -270,7 +251,7 @@ public class PlayTests
     public void TheHintFromTheWinDialogReloadsTheLevelWithIt()
     {
         Fresh("1_1");
-        Drag(-1, 0, -0.6f, 0);
+        GameHarness.Drag(-1, 0, -0.6f, 0);
         Win();
         GameHarness.Click("Canvas/WinDialog/Hint");
         EngineHost.Run(0.2f);
@@ -289,8 +270,8 @@ public class PlayTests
         Assert.True(Active("Canvas/LevelPage"));
 
         // Chapter 1 ends with its bonus level 99_3.
-        Play("99_3");
-        Drag(-1, 0, -0.6f, 0);
+        GameHarness.PlayLevel("99_3");
+        GameHarness.Drag(-1, 0, -0.6f, 0);
         EngineHost.Contact(GameHarness.Find(Level + "/InterestingLevel/InterestingLevelEnvironment/InterestingLevelCharacter"),
             GameHarness.Find(Level + "/InterestingLevel/InterestingLevelEnvironment/InterestingLevelTarget"));
         EngineHost.Run(5f);

@@ -10,12 +10,12 @@ namespace Firebase.RemoteConfig
 {
 	public enum LastFetchStatus { Success, Failure, Pending }
 
-	public enum FetchFailureReason { Invalid, Throttled, Error }
+	public enum FetchFailureReason { Throttled, Error }
 
 	public struct ConfigInfo
 	{
 		public DateTime FetchTime { get; internal set; }
-		public DateTime ThrottledEndTime { get; internal set; }
+		public DateTime ThrottledEndTime { get; }
 		public FetchFailureReason LastFetchFailureReason { get; internal set; }
 		public LastFetchStatus LastFetchStatus { get; internal set; }
 	}
@@ -24,8 +24,6 @@ namespace Firebase.RemoteConfig
 	{
 		public string StringValue { get; internal set; }
 		public long LongValue { get { return long.Parse(StringValue ?? "", CultureInfo.InvariantCulture); } }
-		public double DoubleValue { get { return double.Parse(StringValue ?? "", CultureInfo.InvariantCulture); } }
-		public bool BooleanValue { get { return StringValue == "1" || "true".Equals(StringValue, StringComparison.OrdinalIgnoreCase); } }
 	}
 
 	public static class FirebaseRemoteConfig
@@ -73,14 +71,12 @@ namespace Firebase.RemoteConfig
 			return true;
 		}
 
-		public static ConfigValue GetValue(string key)
+		public static ConfigValue GetValue(string key, string configNamespace)
 		{
 			string v;
 			if (!active.TryGetValue(key, out v))
 				defaults.TryGetValue(key, out v);
 			return new ConfigValue { StringValue = v ?? "" };
 		}
-
-		public static ConfigValue GetValue(string key, string configNamespace) { return GetValue(key); }
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace GameAnalyticsSDK
 {
-	public enum GAProgressionStatus { Undefined, Start, Complete, Fail }
+	public enum GAProgressionStatus { Start, Complete, Fail }
 
 	public class GameAnalytics : MonoBehaviour
 	{

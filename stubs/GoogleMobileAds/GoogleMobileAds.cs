@@ -29,18 +29,14 @@ namespace GoogleMobileAds.Api
 		public static readonly AdSize Banner = new AdSize();
 	}
 
-	public enum AdPosition { Top, Bottom }
+	public enum AdPosition { Bottom }
 
 	public class AdFailedToLoadEventArgs : EventArgs
 	{
 		public string Message { get; set; }
 	}
 
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
-	}
+	public class Reward : EventArgs { }
 
 	// Shared load/event logic of the fake ad units (not part of the real API).
 	public abstract class FakeAd
@@ -143,7 +139,7 @@ namespace GoogleMobileAds.Api
 			EngineHost.NextFrame(() => {
 				if (AdsHost.Mode != "skip") {
 					Print("rewarded");
-					OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+					OnAdRewarded?.Invoke(this, new Reward());
 				}
 				Close();
 			});
@@ -155,12 +151,9 @@ namespace GoogleMobileAds.Api
 		public string GetHeadlineText() { return "Ad headline"; }
 		public string GetBodyText() { return "Ad body"; }
 		public string GetCallToActionText() { return "Install"; }
-		public string GetAdvertiserText() { return "Advertiser"; }
 		public bool RegisterHeadlineTextGameObject(GameObject go) { return true; }
 		public bool RegisterBodyTextGameObject(GameObject go) { return true; }
 		public bool RegisterCallToActionGameObject(GameObject go) { return true; }
-		public bool RegisterAdvertiserTextGameObject(GameObject go) { return true; }
-		public bool RegisterIconImageGameObject(GameObject go) { return true; }
 	}
 
 	public class UnifiedNativeAdEventArgs : EventArgs

@@ -7,8 +7,6 @@ using UnityEngine.Purchasing.Extension;
 namespace UnityEngine.Purchasing.Extension
 {
 	public interface IPurchasingModule { }
-
-	public abstract class AbstractPurchasingModule : IPurchasingModule { }
 }
 
 namespace UnityEngine.Purchasing
@@ -19,20 +17,19 @@ namespace UnityEngine.Purchasing
 		public static bool TestStorePays;
 	}
 
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { NonConsumable }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum PurchaseFailureReason { ProductUnavailable, UserCancelled }
 
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum InitializationFailureReason { }
 
 	public class ProductDefinition
 	{
 		public string id { get; private set; }
-		public ProductType type { get; private set; }
 
-		public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+		internal ProductDefinition(string id) { this.id = id; }
 	}
 
 	public class Product
@@ -49,16 +46,14 @@ namespace UnityEngine.Purchasing
 		internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
 	}
 
-	public interface IStoreExtension { }
-
-	public interface IAppleExtensions : IStoreExtension
+	public interface IAppleExtensions
 	{
 		void RestoreTransactions(Action<bool> callback);
 	}
 
 	public interface IExtensionProvider
 	{
-		T GetExtension<T>() where T : IStoreExtension;
+		T GetExtension<T>();
 	}
 
 	public interface IStoreController
@@ -74,7 +69,7 @@ namespace UnityEngine.Purchasing
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
 	}
 
-	public class StandardPurchasingModule : AbstractPurchasingModule
+	public class StandardPurchasingModule : IPurchasingModule
 	{
 		public static StandardPurchasingModule Instance() { return new StandardPurchasingModule(); }
 	}
@@ -83,14 +78,14 @@ namespace UnityEngine.Purchasing
 	{
 		internal readonly List<ProductDefinition> products = new List<ProductDefinition>();
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+		public static ConfigurationBuilder Instance(IPurchasingModule module)
 		{
 			return new ConfigurationBuilder();
 		}
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new ProductDefinition(id, type));
+			products.Add(new ProductDefinition(id));
 			return this;
 		}
 	}
@@ -119,7 +114,7 @@ namespace UnityEngine.Purchasing
 			public void InitiatePurchase(string productId)
 			{
 				var definition = products.Find(d => d.id == productId);
-				var product = new Product(definition ?? new ProductDefinition(productId, ProductType.Consumable));
+				var product = new Product(definition ?? new ProductDefinition(productId));
 				EngineHost.NextFrame(() => {
 					if (definition == null) {
 						Console.WriteLine("Store: purchase " + productId + " unknown product");
@@ -134,7 +129,7 @@ namespace UnityEngine.Purchasing
 				});
 			}
 
-			public T GetExtension<T>() where T : IStoreExtension
+			public T GetExtension<T>()
 			{
 				return this is T t ? t : default(T);
 			}

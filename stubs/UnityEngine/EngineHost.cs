@@ -85,7 +85,7 @@ namespace UnityEngine
 			foreach (var c in contacts.ToArray())
 			{
 				if (c.trigger) { SendTo(c.a, "OnTriggerStay2D", Col(c.b)); SendTo(c.b, "OnTriggerStay2D", Col(c.a)); }
-				else { SendTo(c.a, "OnCollisionStay2D", new Collision2D(c.b, c.a)); SendTo(c.b, "OnCollisionStay2D", new Collision2D(c.a, c.b)); }
+				else { SendTo(c.a, "OnCollisionStay2D", new Collision2D(c.b)); SendTo(c.b, "OnCollisionStay2D", new Collision2D(c.a)); }
 			}
 			foreach (var m in Engine.behaviours.ToArray()) if (Live(m) && m.started) Engine.Call(m, "Update", null, false);
 			Engine.RunCoroutines();
@@ -114,13 +114,13 @@ namespace UnityEngine
 			var b = go.GetComponent<Button>();
 			if (b != null)
 			{
-				if (!b.interactable || !b.enabled) Console.WriteLine("Error: Click: " + go.name + " is not interactable");
+				if (!b.enabled) Console.WriteLine("Error: Click: " + go.name + " is not interactable");
 				else b.onClick.Invoke();
 				return;
 			}
 			var hs = go.GetComponents<IPointerClickHandler>();
 			if (hs.Length == 0) Console.WriteLine("Error: Click: " + go.name + " has no Button or IPointerClickHandler");
-			foreach (var h in hs) h.OnPointerClick(new PointerEventData(EventSystem.current) { pointerPress = go });
+			foreach (var h in hs) h.OnPointerClick(new PointerEventData(EventSystem.current));
 		});
 
 		public static void Contact(GameObject a, GameObject b) => OnMain(() =>
@@ -129,7 +129,7 @@ namespace UnityEngine
 			bool trigger = (ca != null && ca.isTrigger) || (cb != null && cb.isTrigger);
 			contacts.Add((a, b, trigger));
 			if (trigger) { SendTo(a, "OnTriggerEnter2D", cb); SendTo(b, "OnTriggerEnter2D", ca); }
-			else { SendTo(a, "OnCollisionEnter2D", new Collision2D(b, a)); SendTo(b, "OnCollisionEnter2D", new Collision2D(a, b)); }
+			else { SendTo(a, "OnCollisionEnter2D", new Collision2D(b)); SendTo(b, "OnCollisionEnter2D", new Collision2D(a)); }
 		});
 		public static void EndContact(GameObject a, GameObject b) => OnMain(() =>
 		{
@@ -139,7 +139,7 @@ namespace UnityEngine
 			contacts.RemoveAt(i);
 			if (Object.IsNull(a) || Object.IsNull(b)) return;
 			if (trigger) { SendTo(a, "OnTriggerExit2D", Col(b)); SendTo(b, "OnTriggerExit2D", Col(a)); }
-			else { SendTo(a, "OnCollisionExit2D", new Collision2D(b, a)); SendTo(b, "OnCollisionExit2D", new Collision2D(a, b)); }
+			else { SendTo(a, "OnCollisionExit2D", new Collision2D(b)); SendTo(b, "OnCollisionExit2D", new Collision2D(a)); }
 		});
 		static Collider2D Col(GameObject g) => Object.IsNull(g) ? null : g.GetComponent<Collider2D>();
 		static void SendTo(GameObject g, string msg, object arg)

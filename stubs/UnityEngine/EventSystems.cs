@@ -7,27 +7,16 @@ namespace UnityEngine.EventSystems
 	{
 		static EventSystem cur;
 		GameObject selected;
-		public static EventSystem current { get => Object.IsNull(cur) ? cur = new EventSystem() : cur; set => cur = value; }
+		public static EventSystem current => Object.IsNull(cur) ? cur = new EventSystem() : cur;
 		public GameObject currentSelectedGameObject => selected;
 		public void SetSelectedGameObject(GameObject selected) => this.selected = selected;
 		void OnEnable() { cur = this; }
 	}
 
-	public interface IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
-	public abstract class AbstractEventData { public virtual void Use() { } }
-	public class BaseEventData : AbstractEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { }
-		public GameObject selectedObject { get; set; }
-	}
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public GameObject pointerPress { get; set; }
-		public Vector2 position { get; set; }
+		public PointerEventData(EventSystem eventSystem) { }
 	}
 }

@@ -12,11 +12,9 @@ namespace UnityEngine
 		[NonSerialized] internal Transform tr;
 		[NonSerialized] internal bool self = true, template, keep, registered;
 		[NonSerialized] string tagName = "Untagged";
-		public int layer { get; set; }
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { Engine.RegisterTree(this); }
-		public GameObject(string name, params Type[] components) : this(name) { foreach (var t in components) AddComponent(t); }
 		internal GameObject(string name, bool rect)
 		{
 			SetName(name);
@@ -25,13 +23,11 @@ namespace UnityEngine
 			tr.go = this; comps.Add(tr);
 		}
 
-		public GameObject gameObject => this;
 		public Transform transform => tr;
 		public string tag { get => tagName; set => tagName = value; }
-		public bool CompareTag(string t) => tagName == t;
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && (tr.parent == null || tr.parent.go.activeInHierarchy);
-		[Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
+		[Obsolete] public bool active => activeInHierarchy;
 		public void SetActive(bool value)
 		{
 			if (self == value || destroyed) return;
@@ -44,8 +40,6 @@ namespace UnityEngine
 		{
 			if (t == typeof(RectTransform) || (!(tr is RectTransform) && Engine.IsUI(t))) SwapToRect();
 			if (t == typeof(RectTransform) || t == typeof(Transform)) return tr;
-			foreach (RequireComponent r in t.GetCustomAttributes(typeof(RequireComponent), true))
-				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			var c = (Component)Activator.CreateInstance(t, true);
 			c.go = this; comps.Add(c);
 			if (c is ParticleSystem && GetComponent<ParticleSystemRenderer>() == null) AddComponent<ParticleSystemRenderer>();
@@ -69,7 +63,6 @@ namespace UnityEngine
 		public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
 		public Component GetComponent(Type type) { foreach (var c in comps) if (type.IsInstanceOfType(c)) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (var c in comps) if (c is T t) l.Add(t); return l.ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) { var a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default; }
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
@@ -80,37 +73,15 @@ namespace UnityEngine
 			foreach (var c in g.comps) if (c is T t) l.Add(t);
 			foreach (var ch in g.tr.children) Collect(ch.go, inactive, l);
 		}
-		public T GetComponentInParent<T>() { var a = GetComponentsInParent<T>(false); return a.Length > 0 ? a[0] : default; }
-		public T[] GetComponentsInParent<T>() => GetComponentsInParent<T>(false);
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			var l = new List<T>();
-			for (Transform p = tr; p != null; p = p.parent)
-				if (includeInactive || p.go.activeInHierarchy) foreach (var c in p.go.comps) if (c is T t) l.Add(t);
-			return l.ToArray();
-		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver) Engine.NoReceiver(methodName);
 		}
-		public void SendMessageUpwards(string methodName) => SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, object value) => SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => SendMessageUpwards(methodName, null, options);
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
 		{
 			bool any = false;
 			for (Transform p = tr; p != null; p = p.parent) any |= p.go.Deliver(methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Engine.NoReceiver(methodName);
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			var all = GetComponentsInChildren<MonoBehaviour>();
-			bool any = false;
-			foreach (var m in all) any |= Engine.Call(m, methodName, value, true);
 			if (!any && options == SendMessageOptions.RequireReceiver) Engine.NoReceiver(methodName);
 		}
 		internal bool Deliver(string name, object value)
@@ -138,8 +109,6 @@ namespace UnityEngine
 			foreach (var g in Engine.all) if (!g.destroyed && g.name == name && g.activeInHierarchy) return g;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { foreach (var g in Engine.all) if (!g.destroyed && g.tagName == tag && g.activeInHierarchy) return g; return null; }
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.all.FindAll(g => !g.destroyed && g.tagName == tag && g.activeInHierarchy).ToArray();
 	}
 
@@ -151,28 +120,12 @@ namespace UnityEngine
 		internal virtual void OnAdded() { }
 		public GameObject gameObject => go;
 		public Transform transform => go?.tr;
-		[Obsolete("Property rigidbody has been deprecated. Use GetComponent<Rigidbody>() instead.", true)] public Component rigidbody => throw new NotSupportedException();
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.CompareTag(t);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public T[] GetComponentsInParent<T>() => go.GetComponentsInParent<T>(false);
-		public T[] GetComponentsInParent<T>(bool includeInactive) => go.GetComponentsInParent<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-		public void SendMessageUpwards(string methodName) => go.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => go.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => go.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => go.SendMessageUpwards(methodName, value, options);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.BroadcastMessage(methodName, value, options);
+		public void SendMessageUpwards(string methodName) => go.SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver);
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) => go.SendMessageUpwards(methodName, null, options);
 	}
 
 	public class Behaviour : Component

@@ -9,16 +9,11 @@ namespace UnityEngine
 	public class Debug
 	{
 		public static void Log(object message) => Console.WriteLine("Log: " + message);
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
-		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-		public static void LogException(Exception e) => Engine.Report(e);
 	}
 
-	public class UnityException : Exception { public UnityException() { } public UnityException(string message) : base(message) { } }
+	public class UnityException : Exception { public UnityException(string message) : base(message) { } }
 
 	public class Time
 	{
@@ -29,13 +24,9 @@ namespace UnityEngine
 		public static float unscaledDeltaTime => unscaledDelta;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1;
-		public static float time => (float)timeD;
-		public static float unscaledTime => (float)unscaledD;
 		public static float realtimeSinceStartup => (float)unscaledD;
 		public static int frameCount { get; internal set; }
 	}
-
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public class Application
 	{
@@ -43,10 +34,8 @@ namespace UnityEngine
 		public static bool isPlaying { get; set; } = true;
 		public static bool isEditor { get; set; }
 		public static int targetFrameRate { get; set; } = -1;
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
 		public static string dataPath => data ??= FindSrc();
 		public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
-		public static void Quit() => Console.WriteLine("Application.Quit");
 		static string FindSrc()
 		{
 			foreach (var start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
@@ -62,14 +51,7 @@ namespace UnityEngine
 		public static int height { get; set; } = 1920;
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-		LeftShift = 304, LeftControl = 306, Mouse0 = 323, Mouse1 = 324
-	}
+	public enum KeyCode { Escape = 27, E = 101, F = 102, R = 114, W = 119 }
 
 	public class Input
 	{
@@ -86,20 +68,15 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) => button == 0 && down && !wasDown;
 		public static bool GetMouseButtonUp(int button) => button == 0 && !down && wasDown;
 		public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-		public static bool GetKey(KeyCode key) => keys.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => false;
-		public static bool anyKeyDown => keys.Count > 0 || GetMouseButtonDown(0);
 		public static int touchCount => 0;
 		public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
 	}
 
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Ended = 3, Canceled = 4 }
 	public struct Touch
 	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public TouchPhase phase { get; set; }
+		public Vector2 position { get; }
+		public TouchPhase phase { get; }
 	}
 
 	public class PlayerPrefs
@@ -146,7 +123,6 @@ namespace UnityEngine
 		public static float GetFloat(string key, float defaultValue) => Get(key, 'f') is string s ? float.Parse(s, System.Globalization.CultureInfo.InvariantCulture) : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Get(key, 's') ?? defaultValue;
-		public static bool HasKey(string key) => P.ContainsKey(key);
 		public static void DeleteKey(string key) { P.Remove(key); Save(); }
 		public static void DeleteAll() { P.Clear(); Save(); }
 		public static void Save()
@@ -163,12 +139,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] data;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(byte[] bytes, string name) { data = bytes; this.name = name; }
 		public string text => Encoding.UTF8.GetString(data);
-		public byte[] bytes => data;
-		public override string ToString() => text;
 	}
 
 	public sealed class Resources
@@ -194,7 +166,6 @@ namespace UnityEngine
 			if (t == typeof(AudioClip)) return new AudioClip { name = last };
 			return null;
 		}
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public class ScreenCapture

@@ -20,25 +20,19 @@ namespace UnityEngine
 				goOn = !destroyed && go.activeInHierarchy;
 			}
 			bool on = goOn && enabled;
+			// Deactivating the object stops coroutines, also those of a disabled script.
+			if (!goOn) StopAllCoroutines();
 			if (on && !onEnabled) { onEnabled = true; Engine.Call(this, "OnEnable", null, false); }
-			else if (!on && onEnabled)
-			{
-				onEnabled = false;
-				if (!goOn) StopAllCoroutines();
-				Engine.Call(this, "OnDisable", null, false);
-			}
+			else if (!on && onEnabled) { onEnabled = false; Engine.Call(this, "OnDisable", null, false); }
 		}
 
-		public Coroutine StartCoroutine(IEnumerator routine) => Start(routine, null);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var m = Engine.Find(GetType(), methodName, value != null);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			var r = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
-			return Start(r, methodName);
+			return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null));
 		}
-		Coroutine Start(IEnumerator routine, string method)
+		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (destroyed || !go.registered || !go.activeInHierarchy)
@@ -46,28 +40,19 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { owner = this, routine = routine, method = method };
+			var co = new Coroutine { owner = this };
 			co.stack.Push(routine);
 			Engine.coroutines.Add(co);
 			Engine.Advance(co);
 			return co;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.routine == routine) c.done = true; }
-		public void StopCoroutine(string methodName) { foreach (var c in Engine.coroutines) if (c.owner == (object)this && c.method == methodName) c.done = true; }
 		public void StopAllCoroutines() { foreach (var c in Engine.coroutines) if (c.owner == (object)this) c.done = true; }
-		public static void print(object message) => Debug.Log(message);
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public sealed class Coroutine : YieldInstruction
+	public sealed class WaitForSeconds { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour owner;
-		internal IEnumerator routine;
-		internal string method;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		internal int frame;
@@ -80,7 +65,7 @@ namespace UnityEngine
 		internal static readonly List<GameObject> all = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<(Object obj, double due)> toDestroy = new List<(Object, double)>();
+		internal static readonly List<Object> toDestroy = new List<Object>();
 		internal static int templateDepth;
 		static readonly Dictionary<(Type, string), MethodInfo[]> methods = new Dictionary<(Type, string), MethodInfo[]>();
 		static readonly Dictionary<Type, bool> editModeTypes = new Dictionary<Type, bool>();
@@ -213,16 +198,12 @@ namespace UnityEngine
 		}
 
 		// Destruction.
-		internal static void DestroyLater(Object o, float t)
-		{
-			foreach (var d in toDestroy) if (d.obj == (object)o) return;
-			toDestroy.Add((o, t > 0 ? Time.timeD + t : 0));
-		}
+		internal static void DestroyLater(Object o) { if (!toDestroy.Contains(o)) toDestroy.Add(o); }
 		internal static void DestroyDue()
 		{
-			var due = toDestroy.FindAll(d => d.due <= Time.timeD + 1e-5);
-			toDestroy.RemoveAll(d => d.due <= Time.timeD + 1e-5);
-			foreach (var d in due) DestroyNow(d.obj);
+			var due = toDestroy.ToArray();
+			toDestroy.Clear();
+			foreach (var d in due) DestroyNow(d);
 			behaviours.RemoveAll(b => b.destroyed);
 			all.RemoveAll(g => g.destroyed);
 		}

@@ -18,30 +18,19 @@ namespace UnityEngine
 		public string name { get => GetName(); set => SetName(value); }
 		internal virtual string GetName() => objName;
 		internal virtual void SetName(string n) { objName = n; }
-		public int GetInstanceID() => id;
 		public override bool Equals(object o) => o is Object x ? ReferenceEquals(this, x) : o == null && destroyed;
 		public override int GetHashCode() => id;
 		public override string ToString() => IsNull(this) ? "null" : name + " (" + GetType().FullName + ")";
 		internal static bool IsNull(Object o) => (object)o == null || o.destroyed;
 		public static bool operator ==(Object x, Object y) { bool xn = IsNull(x), yn = IsNull(y); return xn || yn ? xn && yn : ReferenceEquals(x, y); }
 		public static bool operator !=(Object x, Object y) => !(x == y);
-		public static implicit operator bool(Object o) => !IsNull(o);
 
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null);
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, (position, rotation));
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, false, (position, rotation));
-		public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Instantiate((Object)original, parent, worldPositionStays);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Instantiate((Object)original, position, rotation, parent);
+		public static GameObject Instantiate(GameObject original) => Cloner.Clone(original, null, null);
+		public static GameObject Instantiate(GameObject original, Transform parent) => Cloner.Clone(original, parent, null);
+		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, (position, rotation));
 
-		public static void Destroy(Object obj) => Destroy(obj, 0f);
-		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.DestroyLater(obj, t); }
+		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.DestroyLater(obj); }
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject g = target as GameObject ?? (target as Component)?.gameObject;
@@ -52,23 +41,15 @@ namespace UnityEngine
 		}
 	}
 
-	// Instantiate: copies the tree and each component's serialized fields, remapping references into the tree.
+	// Instantiate: copies the tree and each component's public fields, remapping references into the tree.
 	static class Cloner
 	{
 		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		static readonly Assembly engine = typeof(Object).Assembly;
 
-		public static Object Clone(Object original, Transform parent, bool worldStays, (Vector3, Quaternion)? pose)
+		public static GameObject Clone(GameObject src, Transform parent, (Vector3, Quaternion)? pose)
 		{
-			if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				var o = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, o, new Dictionary<object, object>());
-				o.name = original.name + "(Clone)";
-				return o;
-			}
+			if (Object.IsNull(src)) throw new ArgumentException("The Object you want to instantiate is null.");
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<(Component, Component)>();
 			GameObject root = CopyTree(src, map, pairs);
@@ -77,15 +58,14 @@ namespace UnityEngine
 			Transform t = root.tr;
 			if (parent != null) t.Attach(parent, -1);
 			if (pose.HasValue) { t.position = pose.Value.Item1; t.rotation = pose.Value.Item2; }
-			else if (parent != null && worldStays) { t.position = src.tr.position; t.rotation = src.tr.rotation; }
 			Engine.RegisterTree(root);
-			return original is GameObject ? root : (Object)map[original];
+			return root;
 		}
 
 		static GameObject CopyTree(GameObject s, Dictionary<object, object> map, List<(Component, Component)> pairs)
 		{
 			var d = new GameObject(s.name, s.tr is RectTransform);
-			d.tag = s.tag; d.layer = s.layer; d.self = s.self;
+			d.tag = s.tag; d.self = s.self;
 			map[s] = d;
 			map[s.tr] = d.tr; pairs.Add((s.tr, d.tr));
 			for (int i = 1; i < s.comps.Count; i++)
@@ -110,7 +90,7 @@ namespace UnityEngine
 				foreach (var f in t.GetFields(Fields))
 				{
 					if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-					if (!eng && (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || !Serializable(f.FieldType))) continue;
+					if (!eng && (!f.IsPublic || !Serializable(f.FieldType))) continue;
 					f.SetValue(d, Copy(f.GetValue(s), map, depth));
 				}
 			}
@@ -118,7 +98,7 @@ namespace UnityEngine
 
 		static bool Serializable(Type t)
 		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEventBase).IsAssignableFrom(t)) return true;
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || typeof(UnityEvent).IsAssignableFrom(t)) return true;
 			if (t.IsArray) return t.GetArrayRank() == 1 && !t.GetElementType().IsArray && Serializable(t.GetElementType());
 			if (t.IsGenericType) return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]);
 			if (t.Assembly == typeof(object).Assembly) return false;
@@ -137,7 +117,7 @@ namespace UnityEngine
 				for (int i = 0; i < a.Length; i++) b.SetValue(Copy(a.GetValue(i), map, depth), i);
 				return b;
 			}
-			if (v is UnityEventBase e) return e.Copy(map);
+			if (v is UnityEvent e) return e.Copy(map);
 			if (v is IList l && t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var n = (IList)Activator.CreateInstance(t);
@@ -151,16 +131,9 @@ namespace UnityEngine
 		}
 	}
 
-	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute { public Type m_Type0; public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; } }
-	public abstract class PropertyAttribute : Attribute { }
-	public class HeaderAttribute : PropertyAttribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-	public class SpaceAttribute : PropertyAttribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
-	public sealed class RangeAttribute : PropertyAttribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-	public class TooltipAttribute : PropertyAttribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-	public class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+	public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
+	public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
+	public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 }

@@ -4,25 +4,16 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Material : Object
-	{
-		public Color color = Color.white;
-		public Material() { }
-		public Material(Material source) { color = source.color; name = source.name; }
-	}
+	public class Material : Object { }
 
 	public sealed class Sprite : Object
 	{
 		internal List<Vector2[]> shapes = new List<Vector2[]>();
-		public Rect rect => new Rect(0, 0, 100, 100);
-		public float pixelsPerUnit => 100;
 		public void OverridePhysicsShape(IList<Vector2[]> physicsShapes)
 		{
 			shapes = new List<Vector2[]>();
 			foreach (var s in physicsShapes) shapes.Add((Vector2[])s.Clone());
 		}
-		public int GetPhysicsShapeCount() => shapes.Count;
-		public int GetPhysicsShape(int shapeIdx, List<Vector2> physicsShape) { physicsShape.Clear(); physicsShape.AddRange(shapes[shapeIdx]); return shapes[shapeIdx].Length; }
 	}
 
 	public struct SortingLayer
@@ -44,23 +35,16 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public int sortingLayerID { get; set; }
-		public string sortingLayerName { get => SortingLayer.IDToName(sortingLayerID); set => sortingLayerID = SortingLayer.NameToID(value); }
+		public string sortingLayerName => SortingLayer.IDToName(sortingLayerID);
 		public int sortingOrder { get; set; }
-		public Material material { get; set; } = new Material();
-		public Material sharedMaterial { get => material; set => material = value; }
-		public bool isVisible => enabled && go.activeInHierarchy;
+		public Material sharedMaterial { get; set; }
 	}
-
-	public enum SpriteDrawMode { Simple = 0, Sliced = 1, Tiled = 2 }
 
 	public sealed class SpriteRenderer : Renderer
 	{
 		public Sprite sprite { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Vector2 size { get; set; } = Vector2.one;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
-		public SpriteDrawMode drawMode { get; set; }
 	}
 
 	public sealed class LineRenderer : Renderer
@@ -68,45 +52,23 @@ namespace UnityEngine
 		Vector3[] points = new Vector3[0];
 		public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
 		[Obsolete] public void SetVertexCount(int count) => positionCount = count;
-		[Obsolete] public int numPositions { get => positionCount; set => positionCount = value; }
 		public void SetPosition(int index, Vector3 position) => points[index] = position;
-		public Vector3 GetPosition(int index) => points[index];
 		public void SetPositions(Vector3[] positions) { if (positions.Length > points.Length) positionCount = positions.Length; Array.Copy(positions, points, positions.Length); }
-		public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, points.Length); Array.Copy(points, positions, n); return n; }
 		public float startWidth { get; set; } = 1;
 		public float endWidth { get; set; } = 1;
-		public float widthMultiplier { get; set; } = 1;
-		public Color startColor { get; set; } = Color.white;
-		public Color endColor { get; set; } = Color.white;
 		public bool useWorldSpace { get; set; } = true;
-		public bool loop { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }
 	public sealed class ParticleSystemRenderer : Renderer { }
 
-	public sealed class ParticleSystem : Component
-	{
-		bool playing;
-		public bool isPlaying => playing;
-		public bool isStopped => !playing;
-		public void Play() => Play(true);
-		public void Play(bool withChildren) { playing = true; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = true; }
-		public void Stop() => Stop(true);
-		public void Stop(bool withChildren) { playing = false; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
-		public void Pause() => playing = false;
-		public void Clear() { }
-	}
+	public sealed class ParticleSystem : Component { }
 
 	public sealed class Camera : Behaviour
 	{
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5;
-		public float fieldOfView { get; set; } = 60;
 		public Color backgroundColor { get; set; }
-		public float aspect => (float)Screen.width / Screen.height;
-		public int pixelWidth => Screen.width;
-		public int pixelHeight => Screen.height;
 		public static Camera main
 		{
 			get
@@ -123,14 +85,12 @@ namespace UnityEngine
 			Vector3 p = transform.position;
 			return new Vector3(p.x + (position.x - Screen.width / 2f) * u, p.y + (position.y - half) * u, p.z + position.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 position) => WorldToScreen(this, position);
 		internal static Vector3 WorldToScreen(Camera cam, Vector3 w)
 		{
 			float size = cam == null ? 5 : cam.orthographicSize, half = Screen.height / 2f;
 			Vector3 p = cam == null ? new Vector3(0, 0, -10) : cam.transform.position;
 			return new Vector3((w.x - p.x) / size * half + Screen.width / 2f, (w.y - p.y) / size * half + half, w.z - p.z);
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
 	}
 
 	public class RuntimeAnimatorController : Object { }
@@ -138,35 +98,21 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public float speed { get; set; } = 1;
 		public string currentState { get; private set; }
 		public void Play(string stateName) => currentState = stateName;
-		public void Play(string stateName, int layer) => currentState = stateName;
-		public void Play(string stateName, int layer, float normalizedTime) => currentState = stateName;
 		public void Rebind() => currentState = null;
-		public void SetTrigger(string name) { }
-		public void SetBool(string name, bool value) { }
 	}
 
-	public sealed class AudioClip : Object
-	{
-		public float length => 1;
-	}
+	public sealed class AudioClip : Object { }
 
 	public sealed class AudioSource : Behaviour
 	{
 		bool playing;
 		public AudioClip clip { get; set; }
 		public bool mute { get; set; }
-		public float volume { get; set; } = 1;
-		public float pitch { get; set; } = 1;
 		public bool loop { get; set; }
-		public bool playOnAwake { get; set; } = true;
 		public bool isPlaying => playing;
 		public void Play() { playing = true; Say(clip); }
-		public void Stop() => playing = false;
-		public void Pause() => playing = false;
-		public void PlayOneShot(AudioClip clip) => Say(clip);
 		public void PlayOneShot(AudioClip clip, float volumeScale) => Say(clip);
 		void Say(AudioClip c) { if (!mute && c != null) Console.WriteLine("Audio: play " + c.name); }
 	}

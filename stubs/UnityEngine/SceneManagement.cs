@@ -1,13 +1,7 @@
 // Stands in for UnityEngine.SceneManagement: scene loads go to the scenes the start code registers with EngineHost.
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
-
-	public struct Scene
-	{
-		public string name { get; internal set; }
-		public bool isLoaded => true;
-	}
+	public enum LoadSceneMode { Single = 0 }
 
 	public class SceneManager
 	{
@@ -21,6 +15,5 @@ namespace UnityEngine.SceneManagement
 			}
 			EngineHost.pendingScene = sceneName;
 		}
-		public static Scene GetActiveScene() => new Scene { name = EngineHost.CurrentScene };
 	}
 }

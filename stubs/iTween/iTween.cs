@@ -1,5 +1,5 @@
 // Stands in for the iTween animation library (global iTween): MoveTo along a path (piecewise linear),
-// ValueTo of a Vector2 or float with onupdate, oncomplete, StopByName; eases linear, easeOutQuad, easeInOutQuart.
+// ValueTo of a Vector2 with onupdate, oncomplete, StopByName; eases linear and easeInOutQuart.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeOutQuad, easeInOutQuart }
+	public enum EaseType { linear, easeInOutQuart }
 
 	static readonly List<iTween> running = new List<iTween>();
 
@@ -15,7 +15,7 @@ public class iTween : MonoBehaviour
 	string tweenName;
 	Vector3[] path;
 	Vector2 from, to;
-	bool isFloat, done;
+	bool done;
 	float time, elapsed;
 	EaseType ease;
 
@@ -29,19 +29,14 @@ public class iTween : MonoBehaviour
 
 	public static void MoveTo(GameObject target, Hashtable args)
 	{
-		var tween = Launch(target, args);
-		if (args.Contains("path"))
-			tween.path = (Vector3[])args["path"];
-		else
-			tween.path = new[] { target.transform.position, (Vector3)args["position"] };
+		Launch(target, args).path = (Vector3[])args["path"];
 	}
 
 	public static void ValueTo(GameObject target, Hashtable args)
 	{
 		var tween = Launch(target, args);
-		tween.isFloat = !(args["from"] is Vector2);
-		tween.from = tween.isFloat ? new Vector2(Convert.ToSingle(args["from"]), 0) : (Vector2)args["from"];
-		tween.to = tween.isFloat ? new Vector2(Convert.ToSingle(args["to"]), 0) : (Vector2)args["to"];
+		tween.from = (Vector2)args["from"];
+		tween.to = (Vector2)args["to"];
 	}
 
 	public static void StopByName(string name)
@@ -57,8 +52,8 @@ public class iTween : MonoBehaviour
 		var tween = target.AddComponent<iTween>();
 		tween.args = new Hashtable(args);
 		tween.tweenName = args["name"] as string;
-		tween.time = args.Contains("time") ? Convert.ToSingle(args["time"]) : 1f;
-		tween.ease = args.Contains("easetype") ? (EaseType)args["easetype"] : EaseType.easeOutQuad;
+		tween.time = Convert.ToSingle(args["time"]);
+		tween.ease = (EaseType)args["easetype"];
 		running.Add(tween);
 		return tween;
 	}
@@ -73,8 +68,7 @@ public class iTween : MonoBehaviour
 		if (path != null) {
 			transform.position = PointOnPath(e);
 		} else {
-			Vector2 v = from + (to - from) * e;
-			Send("onupdate", isFloat ? (object)v.x : v);
+			Send("onupdate", from + (to - from) * e);
 		}
 		if (t >= 1)
 			Finish(true);
@@ -102,14 +96,9 @@ public class iTween : MonoBehaviour
 
 	float Ease(float t)
 	{
-		switch (ease) {
-		case EaseType.easeOutQuad:
-			return t * (2 - t);
-		case EaseType.easeInOutQuart:
-			return t < 0.5f ? 8 * t * t * t * t : 1 - 8 * (t - 1) * (t - 1) * (t - 1) * (t - 1);
-		default:
+		if (ease == EaseType.linear)
 			return t;
-		}
+		return t < 0.5f ? 8 * t * t * t * t : 1 - 8 * (t - 1) * (t - 1) * (t - 1) * (t - 1);
 	}
 
 	Vector3 PointOnPath(float e)
