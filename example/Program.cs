@@ -135,6 +135,8 @@ public static class Program
 	/// </summary>
 	static void Edit(string level)
 	{
+		// A scene load still pending (the launch's) would clear the editor's level.
+		EngineHost.Step();
 		foreach (GameObject root in EngineHost.Roots())
 		{
 			UnityEngine.Object.DestroyImmediate(root);

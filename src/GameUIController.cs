@@ -489,7 +489,7 @@ public class GameUIController : MonoBehaviour
         // A 3-star win counts toward the rate trigger only after more than score_first levels are
         // finished. Stars come from the stored used-ink value for this level.
         if (GameDataManager.instance.getFinishLevelsCount() > GameConfig.score_first
-                && InkHelper.usedInkToStars(GameDataManager.instance.getLevelUsedInk(LevelDes.instance.mainLevelIndex, LevelDes.instance.levelIndex)) == 3)
+                && InkHelper.usedInkToStars(GameDataManager.instance.getLevelUsedInk(LevelDes.instance.mainOrder, LevelDes.instance.order)) == 3)
         {
             GameDataManager.instance.set3StarCountSinceLastRate(GameDataManager.instance.get3StarCountSinceLastRate() + 1);
         }

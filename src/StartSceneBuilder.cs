@@ -25,6 +25,8 @@ public static class StartSceneBuilder
 
 	public static void Build()
 	{
+		// Leaving the daily level test mode for the game's own pages ends it.
+		GameController.isDailyChallengeLevelTest = false;
 		GameObject camera = SceneKit.root("Main Camera");
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();

@@ -23,10 +23,12 @@ public class WinDialog : MonoBehaviour
             starObjs[i].SetActive(i < stars);
         }
 
-        coinText.text = "+" + rewardCoins(stars);
+        // A test-mode daily level is no chapter level: no coins, box or wheel.
+        bool testMode = GameController.isDailyChallengeLevelTest;
+        coinText.text = "+" + (testMode ? 0 : rewardCoins(stars));
 
         EventMessage msg = new EventMessage();
-        msg.param = showSkinBoxIfDue() || showTurntableIfDue();
+        msg.param = !testMode && (showSkinBoxIfDue() || showTurntableIfDue());
         EventManager.instance.notify("windialog_finish_handle_box", msg);
     }
 

@@ -122,6 +122,17 @@ public class AfterWinTests
     }
 
     [Fact]
+    public void AThreeStarBonusReplayCountsTowardTheRating()
+    {
+        Fresh(16);
+        GameDataManager.instance.finishLevel(1, 31, 0f);
+        GameHarness.PlayLevel("99_1");
+        EngineHost.PressKey(KeyCode.W);
+        EngineHost.Step();
+        Assert.Equal(1, GameDataManager.instance.get3StarCountSinceLastRate());
+    }
+
+    [Fact]
     public void PromptsQueueAfterTheWheelAndTheChapterFourOfferComesOnce()
     {
         Fresh(49, true);

@@ -218,10 +218,19 @@ public class LevelObjectTests
             EngineHost.Run(0.2f);
             Assert.True(GameHarness.Find("Canvas/WinDialog").activeSelf);
             Assert.False(GameHarness.Find("Canvas/DailyChallengeWinDialog").activeSelf);
+            // No chapter level: no coins, no wheel.
+            Assert.Equal(0, SkinShopDataManager.Instance.GetTotalCoin());
+            Assert.Null(EngineHost.Find("Canvas/TurnTablePanel(Clone)"));
 
             GameHarness.Click("Canvas/TopMenu/Home");
             EngineHost.Run(0.1f);
             Assert.Equal("demo_menu", EngineHost.CurrentScene);
+
+            // The Start scene ends the test mode: a chapter level's win is saved again.
+            GameHarness.Load("Start");
+            GameHarness.PlayLevel("1_1");
+            Press(KeyCode.W);
+            Assert.True(GameDataManager.instance.getLevelUsedInk(1, 1) >= 0);
         }
         finally
         {

@@ -97,7 +97,8 @@ namespace UnityEngine
 		internal static void RefreshTree(GameObject g)
 		{
 			if (g.destroyed || !g.registered) return;
-			foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour m) m.Refresh();
+			// An Animator starts again from its default state when its object is next active.
+			foreach (var c in g.comps.ToArray()) if (c is MonoBehaviour m) m.Refresh(); else if (c is Animator a && !g.activeInHierarchy) a.Rebind();
 			foreach (var ch in g.tr.children.ToArray()) RefreshTree(ch.go);
 		}
 		internal static int RootIndex(GameObject g) => all.FindAll(x => !x.destroyed && x.tr.parent_ == null).IndexOf(g);
