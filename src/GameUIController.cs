@@ -829,7 +829,7 @@ public class GameUIController : MonoBehaviour
         }
     }
 
-    private void audioBeforeRewardVideo()
+    public void audioBeforeRewardVideo()
     {
         // Only channels enabled in settings are muted, so the matching unmute leaves disabled
         // channels alone.
@@ -844,7 +844,7 @@ public class GameUIController : MonoBehaviour
         }
     }
 
-    private void audioAfterRewardVideo()
+    public void audioAfterRewardVideo()
     {
         if (GameDataManager.instance.getGameSound())
         {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using EasyMessageSystem;
-using StartScene;
 
 /// <summary>
 /// The win dialog of a level: its stars, the coins of the stars not rewarded before, then its own
@@ -96,13 +95,13 @@ public class WinDialog : MonoBehaviour
             return;
         }
 
-        muteAudio(true);
-        AdsManager.instance.rewardedVideo(AdsHelper.ADMOB_REWARDVIDEO_ID, onSkinBoxVideoFinish, () => muteAudio(false));
+        GameUIController.instance.audioBeforeRewardVideo();
+        AdsManager.instance.rewardedVideo(AdsHelper.ADMOB_REWARDVIDEO_ID, onSkinBoxVideoFinish, GameUIController.instance.audioAfterRewardVideo);
     }
 
     private void onSkinBoxVideoFinish()
     {
-        muteAudio(false);
+        GameUIController.instance.audioAfterRewardVideo();
         SkinShopDataManager.Instance.UnlockSkin(skinName);
         GameDataManager.instance.setLevelSkinBoxStatus(LevelDes.instance.mainOrder, LevelDes.instance.order, true);
         dressBoxDialog.openBox();
@@ -115,21 +114,5 @@ public class WinDialog : MonoBehaviour
     {
         dressBoxDialog.gameObject.SetActive(false);
         EventManager.instance.notify("gameuicontroller_popup_in_windialog_close", null);
-    }
-
-    /// <summary>
-    /// Mutes the enabled channels during a rewarded video, as GameUIController does.
-    /// </summary>
-    private void muteAudio(bool mute)
-    {
-        if (GameDataManager.instance.getGameSound())
-        {
-            Singleton<AudioManager>.Instance.audioEffect.mute = mute;
-        }
-
-        if (GameDataManager.instance.getGameMusic())
-        {
-            Singleton<AudioManager>.Instance.audioBG.mute = mute;
-        }
     }
 }
