@@ -24,22 +24,6 @@ public class Adjustment
     public static Adjustment get(AdjustmentType type)
     {
         Adjustment adjustment = new Adjustment();
-        switch (type)
-        {
-            case AdjustmentType.Light:
-                adjustment.characterMass = 0.5f;
-                adjustment.yellowObstacleMass = 0.5f;
-                adjustment.yellowAngularDrag = 0.02f;
-                break;
-            case AdjustmentType.Heavy:
-                adjustment.characterMass = 2f;
-                adjustment.characterLinearDrag = 0.1f;
-                adjustment.characterAngularDrag = 0.1f;
-                adjustment.yellowObstacleMass = 2f;
-                adjustment.yellowAngularDrag = 0.1f;
-                break;
-        }
-
         // No friction or bounce, so the ball slides along sliders without being thrown off.
         adjustment.sliderObstaclePhysicsMaterial2D = new PhysicsMaterial2D("SliderObstacle");
         adjustment.sliderObstaclePhysicsMaterial2D.friction = 0f;

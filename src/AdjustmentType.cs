@@ -3,7 +3,5 @@
 /// </summary>
 public enum AdjustmentType
 {
-    Default,
-    Light,
-    Heavy
+    Default
 }

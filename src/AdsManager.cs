@@ -234,7 +234,7 @@ public class AdsManager : MonoBehaviour {
 		// loaded nothing is shown and the delegate stays set.
 		if (AdsHelper.ADMOB_INTERSTITIAL_ID.Equals (adid)) {
 			this.onAdsFinishDelegate = onAdsFinishDelegate;
-			if (isInterstitialValid (AdsHelper.ADMOB_INTERSTITIAL_ID)) {
+			if (interstitials [AdsHelper.ADMOB_INTERSTITIAL_ID].IsLoaded ()) {
 				interstitials [AdsHelper.ADMOB_INTERSTITIAL_ID].Show ();
 			} else if (isInterstitialValid (AdsHelper.ADMOB_BACK_UP_INTERSTITIAL_ID)) {
 				interstitials [AdsHelper.ADMOB_BACK_UP_INTERSTITIAL_ID].Show ();

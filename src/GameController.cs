@@ -679,6 +679,7 @@ public class GameController : MonoBehaviour
     {
         preMainLevel = -1;
         preLevel = -1;
+        LevelDes.instance.needShowHint = false;
     }
 
     #endregion

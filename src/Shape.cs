@@ -4,7 +4,5 @@
 public enum Shape
 {
     Square,
-    Circle,
-    Triangle,
     Broken
 }

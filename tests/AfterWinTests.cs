@@ -205,6 +205,20 @@ public class AfterWinTests
     }
 
     [Fact]
+    public void TheBackupInterstitialShowsWhenTheMainOneIsNotLoaded()
+    {
+        Fresh(15);
+        EngineHost.Run(7f);
+        AdsHost.Mode = "nofill";
+        Assert.Equal(1, Shown(GameHarness.Output(() => AdsManager.instance.interstitialAds(AdsHelper.ADMOB_INTERSTITIAL_ID, null)), AdsHelper.ADMOB_INTERSTITIAL_ID));
+        EngineHost.Run(0.1f);
+        Assert.True(AdsManager.instance.isInterstitialValid(AdsHelper.ADMOB_INTERSTITIAL_ID));
+        string output = GameHarness.Output(() => AdsManager.instance.interstitialAds(AdsHelper.ADMOB_INTERSTITIAL_ID, null));
+        Assert.Equal(1, Shown(output, AdsHelper.ADMOB_BACK_UP_INTERSTITIAL_ID));
+        AdsHost.Mode = "fill";
+    }
+
+    [Fact]
     public void PolicyTwoCountsWinsAndTimesFailsAndRestarts()
     {
         Fresh(15);

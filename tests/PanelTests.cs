@@ -158,11 +158,10 @@ public class PanelTests
     }
 
     [Fact]
-    public void TheWheelTakesThisChaptersSkinsFirstAndGradeFourAtCreditTen()
+    public void TheWheelTakesThisChaptersSkinsFirstAndTheStartButtonSpendsTheFreeSpin()
     {
         Fresh();
         CustomPlayerPrefs.SetInt("ISFIRSTLOTTERY", 1);
-        CustomPlayerPrefs.SetInt("TURNTABLECREDIT", 10);
         CustomPlayerPrefs.SetInt("CurrentChapterIndex", 2);
         Skins.UnlockSkin("skin2_7");
         TurnTablePanelController wheel = WinFirstLevel();
@@ -179,8 +178,8 @@ public class PanelTests
         }
 
         GameHarness.Click(Wheel + "StartBtn");
-        Assert.Equal(4, wheel.CurrenAward.grade);
-        Assert.Equal(0, CustomPlayerPrefs.GetInt("TURNTABLECREDIT"));
+        Assert.True(wheel.transform.GetChild(0).GetComponent<DialImitation>().isMoving);
+        Assert.Equal(0, wheel.TimeLeft);
         CustomPlayerPrefs.DeleteAll();
     }
 

@@ -248,7 +248,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void TheHintFromTheWinDialogReloadsTheLevelWithIt()
+    public void TheHintFromTheWinDialogReloadsTheLevelWithItAndLeavingThroughTheShopDropsIt()
     {
         Fresh("1_1");
         GameHarness.Drag(-1, 0, -0.6f, 0);
@@ -258,6 +258,20 @@ public class PlayTests
         Assert.False(Active("Canvas/WinDialog"));
         Assert.True(Active(Level + "/Tutorial/Dashed"));
         Assert.False(Active("Canvas/TopMenu/Hint"));
+
+        // Out through the win dialog's Shop: the next level opened from the Start scene asks for its own hint.
+        GameHarness.Drag(-1, 0, -0.6f, 0);
+        Win();
+        GameHarness.Click("Canvas/WinDialog/Shop");
+        EngineHost.Run(0.3f);
+        GameHarness.Click("Canvas/ShopPage/BackBtn");
+        GameHarness.Click("Canvas/StartPage/PlayBtn");
+        GameHarness.Click("Canvas/ChapterPage/Chapter1");
+        GameHarness.Click("Canvas/LevelPage/Level2");
+        EngineHost.Run(0.5f);
+        Assert.Equal("1_2(Clone)", Level);
+        Assert.True(Active("Canvas/TopMenu/Hint"));
+        Assert.False(Active(Level + "/Tutorial/Dashed"));
     }
 
     [Fact]

@@ -22,9 +22,7 @@ namespace UnityEngine
 		static readonly MainThreadScheduler sched = new MainThreadScheduler();
 		static double fixedAcc;
 
-		public static TaskScheduler MainScheduler => sched;
 		public static string CurrentScene { get; private set; } = "";
-		public static int frameCount => Time.frameCount;
 
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static void RegisterPrefab(string path, Func<GameObject> build) => prefabs[path] = build;
