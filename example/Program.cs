@@ -61,7 +61,7 @@ public static class Program
 			case "pause": EngineHost.Pause(true); EngineHost.Step(); break;
 			case "resume": EngineHost.Pause(false); EngineHost.Step(); break;
 			case "ads": GoogleMobileAds.Api.AdsHost.Mode = w[1]; break;
-			case "push": Firebase.Messaging.FirebaseMessaging.DeliverMessage(w[1], string.Join(" ", w.Skip(2))); break;
+			case "push": Firebase.Messaging.FirebaseMessaging.DeliverMessage(w.Length > 1 ? w[1] : null, string.Join(" ", w.Skip(2))); break;
 			case "edit": Edit(w[1]); break;
 			case "show": Show(Get(w[1]).transform, w[1], 0); break;
 			case "prefs":

@@ -126,7 +126,8 @@ public class DailyChallengeDataManager : MonoBehaviour
         if (timer >= 1.0f)
         {
             timer = 0;
-            if (CustomPlayerPrefs.GetInt(TodayDay) != DateTime.Now.Day)
+            // Nobody listens until the trophy page has been opened.
+            if (CustomPlayerPrefs.GetInt(TodayDay) != DateTime.Now.Day && EnterAnotherDay != null)
             {
                 EnterAnotherDay();
             }
@@ -267,6 +268,13 @@ public class DailyChallengeDataManager : MonoBehaviour
 
 
 
+        }
+        // Every group is played out: its levels start over, as at the six-week reset.
+        if (pickedRecords.Count == 0)
+        {
+            this.DeleteAllDCLevelData();
+            this.CalculateTodayGroup();
+            return;
         }
         int theday = UnityEngine.Random.Range(0, pickedRecords.Count);
         Debug.LogWarning("Selected Index:" + pickedRecords[theday] + " list Count:" + pickedRecords.Count);

@@ -32,10 +32,11 @@ public class FirebaseManager : MonoBehaviour {
 		Log.i("FirebaseManager Received a new message from: " + args.Message.From);
 		Log.i("FirebaseManager Received a new message from: " + args.Message.From);
 		Log.i("FirebaseManager Message ID: " + args.Message.MessageId);
-		// Data-only messages may carry no Notification, so these reads assume a notification
-		// payload.
-		Log.i("FirebaseManager Message Badge: " + args.Message.Notification.Badge);
-		Log.i("FirebaseManager Message Title: " + args.Message.Notification.Title);
-		Log.i("FirebaseManager Message Body: " + args.Message.Notification.Body);
+		// Data-only messages carry no Notification.
+		if (args.Message.Notification != null) {
+			Log.i("FirebaseManager Message Badge: " + args.Message.Notification.Badge);
+			Log.i("FirebaseManager Message Title: " + args.Message.Notification.Title);
+			Log.i("FirebaseManager Message Body: " + args.Message.Notification.Body);
+		}
 	}
 }

@@ -289,23 +289,26 @@ public class ShopPanelController : StartScene.Singleton<ShopPanelController> {
             AudioManager.Instance.PlayAudioEffect("button");
         }
 
+        // The item's own panel (item, content, panel): during a tab slide selectedPanel still
+        // names the old one.
+        var panel = Array.IndexOf(panels, button.transform.parent.parent.parent.gameObject);
         //改变之前装备的皮肤样式
-        if (SelectedCommodity[selectedPanel] != null) {
-            SelectedCommodity[selectedPanel].SetCommodityState(EachCommodity.CommodityState.Unlock);
+        if (SelectedCommodity[panel] != null) {
+            SelectedCommodity[panel].SetCommodityState(EachCommodity.CommodityState.Unlock);
         }
 
         var commodity = button.transform.parent.GetComponent<EachCommodity>();
         commodity.SetCommodityState(EachCommodity.CommodityState.Using);
         //保存当前装备的皮肤信息
-        SelectedCommodity[selectedPanel] = commodity;
+        SelectedCommodity[panel] = commodity;
         // Persisted chapters are 1-based.
-        SkinShopDataManager.Instance.SetChapterSkinID(selectedPanel + 1, commodity.SkinID);
+        SkinShopDataManager.Instance.SetChapterSkinID(panel + 1, commodity.SkinID);
     }
 
     public void OnPurchaseClick(Button button) {
         //Button的父对象便是EachCommodity，他的名字就是按钮标记数
         var index = int.Parse(button.transform.parent.name);
-        var id = EachChapterSkinID[selectedPanel][index];
+        var id = EachChapterSkinID[Array.IndexOf(panels, button.transform.parent.parent.parent.gameObject)][index];
         var cost = SkinPrice[id];
         // Failing to pay opens the chest panel instead.
         if (SkinShopDataManager.Instance.ConsumeCoin(cost)) {

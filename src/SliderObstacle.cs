@@ -107,12 +107,13 @@ public class SliderObstacle : Obstacle
         // on a point; what is left is spent towards the last chosen point.
         while (distance - Vector2.Distance(vfrom, transformNextPosition) > 0) {
             distance -= Vector2.Distance(vfrom, transformNextPosition);
+            vfrom = transformNextPosition;
             calNextPosition();
         }
 
-        Vector2 direction = (Vector2)(transformNextPosition - transform.position).normalized;
+        Vector2 direction = ((Vector2)transformNextPosition - vfrom).normalized;
 
-        Vector2 newPosition = (Vector2)transform.position + distance * direction;
+        Vector2 newPosition = vfrom + distance * direction;
         // MovePosition keeps the move inside the physics step so contacts with other bodies are
         // still resolved.
         GetComponent<Rigidbody2D>().MovePosition(newPosition);

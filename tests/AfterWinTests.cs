@@ -380,5 +380,9 @@ public class AfterWinTests
         Assert.Contains("Registration Token: token-6", output);
         Assert.Contains("Message Title: Hello", output);
         Assert.Contains("Message Body: Come back", output);
+
+        string dataOnly = GameHarness.Output(() => FirebaseMessaging.DeliverMessage(null, null));
+        Assert.Contains("Message ID: host-", dataOnly);
+        Assert.DoesNotContain("Message Title", dataOnly);
     }
 }

@@ -144,9 +144,14 @@ public class DailyTests
         }
         Assert.Equal(new[] { 5, 20, 38 }, picked);
 
-        // Later the same day nothing is picked (no group has three levels left: a pick would throw).
+        // Later the same day nothing is picked.
         DayCheck();
         Assert.Equal(0, Dc.TodayDCTimeLeft);
+
+        // The next day no group has three levels left: the levels start over and three are picked.
+        CustomPlayerPrefs.SetInt("TodayDay", DateTime.Now.AddDays(-1).Day);
+        DayCheck();
+        Assert.Equal(3, Dc.TodayDCTimeLeft);
     }
 
     [Fact]

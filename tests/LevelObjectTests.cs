@@ -77,9 +77,13 @@ public class LevelObjectTests
         Assert.True(dots.childCount >= 14);
         Assert.All(Enumerable.Range(0, dots.childCount), i => Assert.Equal(y, dots.GetChild(i).position.y, 3));
 
-        // It starts left from x 0.47 at one unit a second; the end dot is at x -1.13.
+        // It starts left from x 0.47 at one unit a second, none of it lost where a step passes a
+        // dot; the end dot is at x -1.13.
         Transform block = Level("1_4").Find("SliderObstacle");
-        EngineHost.Run(1.5f);
+        float start = block.position.x;
+        EngineHost.Run(1f);
+        Assert.InRange(block.position.x, start - 1.02f, start - 0.98f);
+        EngineHost.Run(0.5f);
         float before = block.position.x;
         Assert.True(before < -0.9f);
         // 0.1 on to the end, then back.

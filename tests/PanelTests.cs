@@ -80,6 +80,16 @@ public class PanelTests
         Assert.False(GameHarness.Find(Shop + "Panels/Panel1/Content/1/PurchaseBtn").activeSelf);
         Assert.False(GameHarness.Find(Shop + "Panels/Panel1/Content/3/Using").activeSelf);
         Assert.Equal("design sale_1", GameAnalyticsSDK.GameAnalytics.Events.Last());
+
+        // A buy on the incoming panel while its tab still slides in is that chapter's skin.
+        Skins.AddCoin(100);
+        GameHarness.Click(Shop + "Tab2");
+        GameHarness.Click(Shop + "Panels/Panel2/Content/2/PurchaseBtn");
+        Assert.True(Skins.IsSkinUnlock("skin2_2"));
+        Assert.False(Skins.IsSkinUnlock("skin1_2"));
+        Assert.Equal("skin2_2", Skins.GetChapterSkinID(2));
+        Assert.Equal("skin1_1", Skins.GetChapterSkinID(1));
+        Assert.Equal("design sale_2", GameAnalyticsSDK.GameAnalytics.Events.Last());
         CustomPlayerPrefs.DeleteAll();
     }
 
@@ -99,14 +109,14 @@ public class PanelTests
         Assert.InRange(scroll, 1940 - 1335, 645);
 
         GameHarness.Click(Shop + "Tab3");
+        // Selected while the panel still slides in.
+        GameHarness.Click(Shop + "Panels/Panel3/Content/2/SelectBtn");
         EngineHost.Run(0.6f);
         Func<int, float> x = i => GameHarness.Find(Shop + "Panels/Panel" + i).GetComponent<RectTransform>().anchoredPosition.x;
         Assert.Equal(0, x(3));
         Assert.True(x(1) < -1000 && x(2) < -1000 && x(4) > 1000);
         Assert.Equal("TabSelected3", GameHarness.Find(Shop + "Tab3").GetComponent<Image>().sprite.name);
         Assert.Equal(3, CustomPlayerPrefs.GetInt("CurrentChapterIndex", 1));
-
-        GameHarness.Click(Shop + "Panels/Panel3/Content/2/SelectBtn");
         Assert.Equal("skin3_2", Skins.GetChapterSkinID(3));
         Assert.Equal("skin2_8", Skins.GetChapterSkinID(2));
         Assert.True(GameHarness.Find(Shop + "Panels/Panel3/Content/2/Using").activeSelf);
@@ -240,6 +250,11 @@ public class PanelTests
     public void TheTrophyPageCountsTowardTheNextChestAndAsksForARelogin()
     {
         Fresh();
+        // Midnight passes before the page was ever opened: nobody listens for it yet.
+        DailyChallengeDataManager.Instance.EnterAnotherDay = null;
+        CustomPlayerPrefs.SetInt("TodayDay", DateTime.Now.Day % 28 + 1);
+        Assert.DoesNotContain("Exception", GameHarness.Output(() => EngineHost.Run(1.1f)));
+        CustomPlayerPrefs.SetInt("TodayDay", DateTime.Now.Day);
         DailyChallengeDataManager.Instance.AddTrophyCount(3);
         OpenStart(3);
         Assert.Equal("3/4", GameHarness.Text("Canvas/TrophyPage/Bar/Count"));

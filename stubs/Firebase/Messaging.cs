@@ -41,12 +41,13 @@ namespace Firebase.Messaging
 			TokenReceived?.Invoke(null, new TokenReceivedEventArgs { Token = token });
 		}
 
+		// A null title delivers a data-only message, with no notification.
 		public static void DeliverMessage(string title, string body)
 		{
 			var message = new FirebaseMessage {
 				From = "/topics/host",
 				MessageId = "host-" + ++messageCount,
-				Notification = new FirebaseNotification { Title = title, Body = body, Badge = "" }
+				Notification = title == null ? null : new FirebaseNotification { Title = title, Body = body, Badge = "" }
 			};
 			MessageReceived?.Invoke(null, new MessageReceivedEventArgs { Message = message });
 		}
