@@ -436,7 +436,8 @@ public class GameUIController : MonoBehaviour
         }
 
         // Must be set before the notify below, because listeners may send the box message
-        // synchronously and rely on this flag.
+        // synchronously and rely on this flag; such a message starts the queue itself.
+        bool boxMsgArrivedBefore = reciveBoxInWinDialogMsg;
         didFinishHandlePopupDialog = true;
 
         EventMessage popupMsg = new EventMessage();
@@ -459,7 +460,7 @@ public class GameUIController : MonoBehaviour
 
         // Handles the case where the box message arrived before this method ran. Otherwise
         // boxInWinDialogListener starts the queue.
-        if (reciveBoxInWinDialogMsg && !didBoxInWinDialogPopup)
+        if (boxMsgArrivedBefore && !didBoxInWinDialogPopup)
         {
             StartCoroutine(CoroutineHelper.StartCoroutineDelay(delay, () =>
             {

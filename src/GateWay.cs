@@ -167,11 +167,12 @@ public class GateWay : MonoBehaviour
     {
         Vector3 originScale = character.transform.localScale;
 
-        // The ball is hidden by zero scale and its collider switched off, so nothing hits it while
-        // it waits at the target spawn point.
+        // The ball is hidden by zero scale, its collider switched off and its body out of the
+        // simulation, so nothing hits it and it does not fall while it waits at the target spawn point.
         character.transform.localScale = Vector3.zero;
         character.GetComponent<CircleCollider2D>().enabled = false;
         character.GetComponent<Rigidbody2D>().velocity = Vector3.zero;
+        character.GetComponent<Rigidbody2D>().simulated = false;
         character.transform.position = target.spawnPoint.position;
 
         yield return new WaitForSeconds(hideTime);
@@ -180,6 +181,7 @@ public class GateWay : MonoBehaviour
 
         character.transform.localScale = originScale;
         character.GetComponent<CircleCollider2D>().enabled = true;
+        character.GetComponent<Rigidbody2D>().simulated = true;
 
         // The exit direction is the target gate's local right axis, set by its rotation.
         Vector2 dir = target.gameObject.transform.right;

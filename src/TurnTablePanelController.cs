@@ -231,11 +231,16 @@ public class TurnTablePanelController : MonoBehaviour {
 	//常规情况
 	void OridinarySelectAl(int index)
 	{
+		// A grade emptied by earlier picks adds nothing; the random picks go on until six are chosen.
+		if (AllAvailablePrizes[index].Count == 0)
+		{
+			return;
+		}
 		//1.若存在皮肤奖励则优先添加皮肤奖励
 		int i = 0;
 		// Skins are added before coins in InitAllAvailablePrizes, so this counts the leading
-		// skins. If a grade holds only skins, the loop runs past the end of the list and throws.
-		for (; AllAvailablePrizes[index][i].type == AwardType.Skin; i++)
+		// skins; a grade may hold only skins.
+		for (; i < AllAvailablePrizes[index].Count && AllAvailablePrizes[index][i].type == AwardType.Skin; i++)
 		{
 		}
 		// i == 0 means no skins remain in this grade, so any coin is drawn at random.

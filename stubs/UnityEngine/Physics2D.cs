@@ -22,6 +22,7 @@ namespace UnityEngine
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public float gravityScale { get; set; } = 1;
+		public bool simulated { get; set; } = true;
 		public bool useAutoMass { get; set; }
 		public PhysicsMaterial2D sharedMaterial { get; set; }
 		public CollisionDetectionMode2D collisionDetectionMode { get; set; }
