@@ -128,12 +128,13 @@ public class AdsManager : MonoBehaviour {
 		newInterstitial.OnAdOpening += delegate (object sender, System.EventArgs args) {
 			Log.i (TAG + "interstitial.OnAdOpening");
 		};
-		// An interstitial is single-use, so on close a new one replaces it under the same id and
-		// starts loading before the finish callback is flagged.
+		// An interstitial is single-use, so on close it is destroyed and a new one replaces it under
+		// the same id and starts loading before the finish callback is flagged.
 		newInterstitial.OnAdClosed += delegate (object sender, System.EventArgs args) {
 			Log.i (TAG + "interstitial.OnAdClosed");
 			InterstitialAd interstitial = getNewInterstitialAd (adid);
 			if (interstitials.ContainsKey (adid)) {
+				interstitials [adid].Destroy ();
 				interstitials.Remove (adid);
 			}
 			interstitials.Add (adid, interstitial);
@@ -148,10 +149,11 @@ public class AdsManager : MonoBehaviour {
 
 	IEnumerator loadInterstitialAdDelay (float time, string adid) {
 		yield return new WaitForSeconds (time);
-		// The retry builds a new ad object rather than reloading the failed one, replacing the
-		// dictionary entry.
+		// The retry builds a new ad object rather than reloading the failed one, which is destroyed,
+		// replacing the dictionary entry.
 		InterstitialAd newInterstitial = getNewInterstitialAd (adid);
 		if (interstitials.ContainsKey (adid)) {
+			interstitials [adid].Destroy ();
 			interstitials.Remove (adid);
 		}
 		interstitials.Add (adid, newInterstitial);

@@ -18,8 +18,8 @@ public class ConveyorBeltCircle : MonoBehaviour
     {
         // 按照线性速度计算旋转角速度，这里角速度采用角度制
         float circumference = GetComponent<CircleCollider2D>().radius * 2 * Mathf.PI;
-        // Turns surface speed into spin in degrees: speed 2 on radius 0.5 gives -2/π·π·57.3 ≈
-        // -114.6°/s.
-        rigidbody.angularVelocity = -speed / circumference * Mathf.PI * Mathf.Rad2Deg;
+        // Turns surface speed into spin in degrees: speed 2 on radius 0.5 gives -2/π·2π·57.3 ≈
+        // -229.2°/s.
+        rigidbody.angularVelocity = -speed / circumference * 2 * Mathf.PI * Mathf.Rad2Deg;
     }
 }

@@ -4,6 +4,7 @@ using EasyMessageSystem;
 /// <summary>
 /// Pushes edge friction and bounciness into a shared material in play mode and every editor frame.
 /// </summary>
+[ExecuteInEditMode]
 public class InterestingLevelTargetEdges : MonoBehaviour
 {
 

@@ -51,10 +51,11 @@ public class SpringObstacle : MonoBehaviour {
 
 
             // Includes inactive children, so parts that are shown later are already sorted; the
-            // root renderer may also be found here and is then shifted twice.
+            // root renderer, also found here, is shifted once, above.
             SpriteRenderer[] allSprite = GetComponentsInChildren<SpriteRenderer>(true);
             foreach(SpriteRenderer s in allSprite)
             {
+                if (s == sr) continue;
                 s.sortingLayerID = layer;
                 s.sortingOrder += order;
             }

@@ -98,6 +98,7 @@ public class Target : MonoBehaviour {
         SpriteRenderer[] allSprite = GetComponentsInChildren<SpriteRenderer>(true);
         foreach (SpriteRenderer s in allSprite)
         {
+            if (s == sr) continue;
             s.sortingLayerID = layer;
             s.sortingOrder += order;
         }
@@ -114,6 +115,7 @@ public class Target : MonoBehaviour {
         ParticleSystem[] allPs = GetComponentsInChildren<ParticleSystem>(true);
         foreach (ParticleSystem s in allPs)
         {
+            if (s == ps) continue;
             ParticleSystemRenderer pr = (ParticleSystemRenderer)s.GetComponent<Renderer>();
             pr.sortingLayerID = layer;
             pr.sortingOrder += order;
@@ -136,6 +138,7 @@ public class Target : MonoBehaviour {
         SpriteRenderer[] allSprite = obj.GetComponentsInChildren<SpriteRenderer>(true);
         foreach (SpriteRenderer s in allSprite)
         {
+            if (s == sr) continue;
             s.sortingLayerID = layer;
             s.sortingOrder += order;
         }
@@ -151,6 +154,7 @@ public class Target : MonoBehaviour {
         ParticleSystem[] allPs = obj.GetComponentsInChildren<ParticleSystem>(true);
         foreach (ParticleSystem s in allPs)
         {
+            if (s == ps) continue;
             ParticleSystemRenderer pr = (ParticleSystemRenderer)s.GetComponent<Renderer>();
             pr.sortingLayerID = layer;
             pr.sortingOrder += order;

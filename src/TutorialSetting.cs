@@ -30,8 +30,8 @@ public class TutorialSetting : MonoBehaviour {
 
 
     /// <summary>
-    /// Static, so it is shared by every tutorial and is reset in Start and when a run ends or is
-    /// stopped.
+    /// Static, so it is shared by every tutorial; set to the path being played, and reset in Start
+    /// and when a run ends or is stopped.
     /// </summary>
     [HideInInspector]
     public static int currentAniIndex = 0; //播放动画的下标索引
@@ -139,6 +139,7 @@ public class TutorialSetting : MonoBehaviour {
             return;
         }
 
+        currentAniIndex = index;
         penPicture.SetActive(true);
         // The arguments are cleared after every call, so each play builds a fresh set; the name
         // lets StopCurrentTutorial stop the clip.
@@ -162,6 +163,8 @@ public class TutorialSetting : MonoBehaviour {
     public void StopCurrentTutorial()
     {
         iTween.StopByName("tutorialclip" + currentAniIndex);
+        // Hiding the pen also ends a wait for the next path, which runs on the pen.
+        penPicture.SetActive(false);
         currentAniIndex = 0;
     }
 

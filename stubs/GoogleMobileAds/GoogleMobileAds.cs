@@ -110,6 +110,8 @@ namespace GoogleMobileAds.Api
 			Open();
 			EngineHost.NextFrame(Close);
 		}
+
+		public void Destroy() { loaded = false; Print("destroyed"); }
 	}
 
 	public class RewardBasedVideoAd : FakeAd
