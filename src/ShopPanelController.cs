@@ -289,9 +289,7 @@ public class ShopPanelController : StartScene.Singleton<ShopPanelController> {
             AudioManager.Instance.PlayAudioEffect("button");
         }
 
-        // The item's own panel (item, content, panel): during a tab slide selectedPanel still
-        // names the old one.
-        var panel = Array.IndexOf(panels, button.transform.parent.parent.parent.gameObject);
+        var panel = PanelOf(button);
         //改变之前装备的皮肤样式
         if (SelectedCommodity[panel] != null) {
             SelectedCommodity[panel].SetCommodityState(EachCommodity.CommodityState.Unlock);
@@ -305,10 +303,18 @@ public class ShopPanelController : StartScene.Singleton<ShopPanelController> {
         SkinShopDataManager.Instance.SetChapterSkinID(panel + 1, commodity.SkinID);
     }
 
+    /// <summary>
+    /// The panel that holds an item's button (item, content, panel): during a tab slide
+    /// selectedPanel still names the old one.
+    /// </summary>
+    private int PanelOf(Button button) {
+        return Array.IndexOf(panels, button.transform.parent.parent.parent.gameObject);
+    }
+
     public void OnPurchaseClick(Button button) {
         //Button的父对象便是EachCommodity，他的名字就是按钮标记数
         var index = int.Parse(button.transform.parent.name);
-        var id = EachChapterSkinID[Array.IndexOf(panels, button.transform.parent.parent.parent.gameObject)][index];
+        var id = EachChapterSkinID[PanelOf(button)][index];
         var cost = SkinPrice[id];
         // Failing to pay opens the chest panel instead.
         if (SkinShopDataManager.Instance.ConsumeCoin(cost)) {
