@@ -150,13 +150,13 @@ public class ConveyorBelt : MonoBehaviour
         outlineBottom.inverted = !inverted;
         
         // 应用到两侧圆柱 
-        int index = 1;
+        int direction = 1;
         // Both circles spin the same way so their surfaces match the belt direction.
         if(inverted)
         {
-            index = -1;
+            direction = -1;
         }
-        leftCircle.speed = conveyorBeltSpeed * index;
-        rightCircle.speed = conveyorBeltSpeed * index;
+        leftCircle.speed = conveyorBeltSpeed * direction;
+        rightCircle.speed = conveyorBeltSpeed * direction;
     }
 }

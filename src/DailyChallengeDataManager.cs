@@ -214,16 +214,16 @@ public class DailyChallengeDataManager : MonoBehaviour
     {
         string todayLevels = CustomPlayerPrefs.GetString(DCTodayLevel + DateDay, "null!");
 
-        string[] todayChars = todayLevels.Split(',');
+        string[] levelStrings = todayLevels.Split(',');
 
-        int[] times = new int[EACH_DAY_COUNT];
+        int[] levels = new int[EACH_DAY_COUNT];
 
-        for(int i =0;i < todayChars.Length;i++)
+        for(int i =0;i < levelStrings.Length;i++)
         {
-            times[i] = Int32.Parse(todayChars[i]);
+            levels[i] = Int32.Parse(levelStrings[i]);
         }
 
-        return times;
+        return levels;
 
     }
 
@@ -276,10 +276,10 @@ public class DailyChallengeDataManager : MonoBehaviour
             this.CalculateTodayGroup();
             return;
         }
-        int theday = UnityEngine.Random.Range(0, pickedRecords.Count);
-        Debug.LogWarning("Selected Index:" + pickedRecords[theday] + " list Count:" + pickedRecords.Count);
+        int pickedIndex = UnityEngine.Random.Range(0, pickedRecords.Count);
+        Debug.LogWarning("Selected Index:" + pickedRecords[pickedIndex] + " list Count:" + pickedRecords.Count);
 
-        CustomPlayerPrefs.SetInt(DCGroup + "_" + DateDay, pickedRecords[theday]);
+        CustomPlayerPrefs.SetInt(DCGroup + "_" + DateDay, pickedRecords[pickedIndex]);
     }
 
     int GetTodayLevelGroup()
@@ -347,8 +347,8 @@ public class DailyChallengeDataManager : MonoBehaviour
 
     public void AddTodayChallengeTime()
     {
-        int num = GetTodayChallengeTime();
-        CustomPlayerPrefs.SetInt(TodayChallengeTime, ++num);
+        int challengeTime = GetTodayChallengeTime();
+        CustomPlayerPrefs.SetInt(TodayChallengeTime, ++challengeTime);
     }
 
     void SetTodayChallengeTime(int time)
@@ -370,24 +370,24 @@ public class DailyChallengeDataManager : MonoBehaviour
 
     public void AddTrophyCount(int count = 1)
     {
-        int num = GetTrophyCount();
-        num += count;
+        int trophies = GetTrophyCount();
+        trophies += count;
 
-        CustomPlayerPrefs.SetInt(TrophyCount, num);
+        CustomPlayerPrefs.SetInt(TrophyCount, trophies);
     }
 
     public bool ConsumeTrophy(int count)
     {
-        int num = GetTrophyCount();
+        int trophies = GetTrophyCount();
 
-        if(count > num)
+        if(count > trophies)
         {
             return false;
         }
 
-        num -= count;
+        trophies -= count;
 
-        CustomPlayerPrefs.SetInt(TrophyCount, num);
+        CustomPlayerPrefs.SetInt(TrophyCount, trophies);
 
         return true;
 

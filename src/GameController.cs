@@ -702,16 +702,16 @@ public class GameController : MonoBehaviour
     /// </summary>
     public void setEdges()
     {
-        float screenRatio = Camera.main.orthographicSize;
+        float halfHeight = Camera.main.orthographicSize;
         // Half of the visible width: orthographicSize is half the height, so a size of 5 on a
         // 1080x1920 screen gives x of about 2.81.
-        float x = screenRatio * Screen.width / Screen.height;
+        float x = halfHeight * Screen.width / Screen.height;
 
         Vector2[] points = new Vector2[4];
-        points[0] = new Vector2(-x, screenRatio * 999f);
-        points[1] = new Vector2(-x, -screenRatio);
-        points[2] = new Vector2(x, -screenRatio);
-        points[3] = new Vector2(x, screenRatio * 999f);
+        points[0] = new Vector2(-x, halfHeight * 999f);
+        points[1] = new Vector2(-x, -halfHeight);
+        points[2] = new Vector2(x, -halfHeight);
+        points[3] = new Vector2(x, halfHeight * 999f);
 
         gameEdges.points = points;
     }

@@ -145,13 +145,13 @@ public class GameUIController : MonoBehaviour
     {
         // This is a height/width reference ratio. Taller screens scale the listed objects up. For
         // example, a 2340x1080 screen gives 2.1667, and 2.1667 / 1.77 gives about a 1.224x scale.
-        float arg1 = 1.77f;
-        float arg2 = Screen.height * 1.0f / Screen.width;
-        if (arg2 > arg1)
+        float referenceRatio = 1.77f;
+        float screenRatio = Screen.height * 1.0f / Screen.width;
+        if (screenRatio > referenceRatio)
         {
-            float scale = arg2 / arg1;
+            float scale = screenRatio / referenceRatio;
             Log.i("optForDiffrent " + scale);
-            // Always true inside this branch, because arg2 > arg1 already holds.
+            // Always true inside this branch, because screenRatio > referenceRatio already holds.
             if (scale > 1f)
             {
                 foreach (GameObject go in diffrentDevicesOptObjs)

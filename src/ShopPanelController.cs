@@ -170,9 +170,9 @@ public class ShopPanelController : StartScene.Singleton<ShopPanelController> {
                 item.GetComponent<EachCommodity>().SetFaceSprite(CharacterSprites[i - 1]);
                 // Chapter 3 items hide the face and give the skin the face's size.
                 if (i == 3) {
-                    var size2 = item.GetComponent<EachCommodity>().Face.GetComponent<RectTransform>().sizeDelta;
+                    var faceSize = item.GetComponent<EachCommodity>().Face.GetComponent<RectTransform>().sizeDelta;
                     item.GetComponent<EachCommodity>().Face.gameObject.SetActive(false);
-                    item.GetComponent<EachCommodity>().Skin.GetComponent<RectTransform>().sizeDelta = size2;
+                    item.GetComponent<EachCommodity>().Skin.GetComponent<RectTransform>().sizeDelta = faceSize;
                 }
 
                 var button = item.GetComponent<EachCommodity>().PurchaseBtn;

@@ -44,10 +44,10 @@ public class ShowPurchasePanel : MonoBehaviour
         // 设置到第一层。
         toast.transform.SetAsLastSibling();
         toast.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
-        Text str = toast.GetComponentInChildren<Text>();
-        Debug.LogWarning(str);
-        str.text = info;
+        Text label = toast.GetComponentInChildren<Text>();
+        Debug.LogWarning(label);
+        label.text = info;
         // 因为预制体中包含宿主，因此才使用 text的宿主激活。
-        str.transform.parent.gameObject.SetActive(true);
+        label.transform.parent.gameObject.SetActive(true);
     }
 }

@@ -172,8 +172,8 @@ public class Target : MonoBehaviour {
         }
         else
         {
-            string levelNamePinyin = GameDataManager.instance.getLevelForGameScene();
-            string[] strArr = levelNamePinyin.Split('_');
+            string levelName = GameDataManager.instance.getLevelForGameScene();
+            string[] strArr = levelName.Split('_');
             // int.Parse throws if the level name does not start with a number.
             index = int.Parse(strArr[0]);
         }

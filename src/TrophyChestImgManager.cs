@@ -82,7 +82,7 @@ public class TrophyChestImgManager : MonoBehaviour {
         string secTemp = secCountdown < 10 ? "0" + secCountdown : secCountdown.ToString();
         return hourCountdown + " : " + minTemp + " : " + secTemp;
     }
-    float GetTimeLeftRatio()
+    float GetDayPassedRatio()
     {
         System.DateTime dateTime = System.DateTime.Now;
         int curSecs = dateTime.Hour * 3600 + dateTime.Minute * 60 + dateTime.Second;

@@ -79,8 +79,8 @@ public class TurnTablePanelController : MonoBehaviour {
 		//各级别的皮肤
 		InitEachGradeSkin(ReadSkin);
 		//各级别的金钱
-		FakeInitGradeCoinData(ReadSkin);
-		// Must run after InitEachGradeSkin and FakeInitGradeCoinData, since it reads EachGradeSkin
+		InitEachGradeCoin(ReadSkin);
+		// Must run after InitEachGradeSkin and InitEachGradeCoin, since it reads EachGradeSkin
 		// and EachGradeCoin.
 		InitAllAvailablePrizes();
 		//计算奖励 6个选中的AL
@@ -118,7 +118,7 @@ public class TurnTablePanelController : MonoBehaviour {
 			}
         }
     }
-	void FakeInitGradeCoinData(ReadSkinTable ReadSkin)
+	void InitEachGradeCoin(ReadSkinTable ReadSkin)
 	{
 		//每个级别的金钱
 		EachGradeCoin = ReadSkin.EachGradeCoin;
@@ -222,10 +222,10 @@ public class TurnTablePanelController : MonoBehaviour {
 		// Moves prizes one at a time in random order; SelectedPrizes is left empty afterwards.
 		while (SelectedPrizes.Count != 0)
 		{
-			int a = UnityEngine.Random.Range(0, SelectedPrizes.Count);
-			Prize b = SelectedPrizes[a];
-			RandomSelectedPrizes.Add(b);
-			SelectedPrizes.Remove(b);
+			int randomIndex = UnityEngine.Random.Range(0, SelectedPrizes.Count);
+			Prize prize = SelectedPrizes[randomIndex];
+			RandomSelectedPrizes.Add(prize);
+			SelectedPrizes.Remove(prize);
 		}
 	}
 	//常规情况
@@ -378,26 +378,26 @@ public class TurnTablePanelController : MonoBehaviour {
 		if (CustomPlayerPrefs.GetInt(TURN_TABLE_CREDIT, 0) >= 10)
 		{
 			//循环查找4等级奖品
-			Prize Repeat = null;
+			Prize guaranteedPrize = null;
 			foreach (Prize prize in PrizeRemain)
 			{
 				if (prize.grade == 4)
 				{
 					Debug.Log("fourth grade:" + prize.content);
-					Repeat = prize;
+					guaranteedPrize = prize;
 					break;
 				}
 			}
 			//未找到
-			if (Repeat == null)
+			if (guaranteedPrize == null)
 			{
-				Repeat = PrizeRemain[0];
+				guaranteedPrize = PrizeRemain[0];
 			}
 			// 找到对应下标
 			int i = 0;
 			for (; i < RandomSelectedPrizes.Count; i++)
 			{
-				if (RandomSelectedPrizes[i] == Repeat)
+				if (RandomSelectedPrizes[i] == guaranteedPrize)
 				{
 					break;
 				}
@@ -406,22 +406,22 @@ public class TurnTablePanelController : MonoBehaviour {
             // 开始动画
             transform.GetChild(0).GetComponent<DialImitation>().StartSpin(i + 1);
 
-			PrizeAcquire.Add(Repeat);
-			if (Repeat.isRepeatPrize)
+			PrizeAcquire.Add(guaranteedPrize);
+			if (guaranteedPrize.isRepeatPrize)
 			{
 				isRepeatOccur = true;
 			}
-			if (Repeat.type == AwardType.Coin)
+			if (guaranteedPrize.type == AwardType.Coin)
 			{
 				// Coin content is parsed as int. A table value with a fraction would fail this
 				// parse.
-				SkinShopDataManager.Instance.AddCoin(int.Parse(Repeat.content));
-				float coin = float.Parse(Repeat.content);
+				SkinShopDataManager.Instance.AddCoin(int.Parse(guaranteedPrize.content));
+				float coin = float.Parse(guaranteedPrize.content);
 				GameAnalytics.NewDesignEvent("spin_coins", coin);
 			}
-			else if(Repeat.type == AwardType.Skin)
+			else if(guaranteedPrize.type == AwardType.Skin)
 			{
-                SkinShopDataManager.Instance.UnlockSkin(Repeat.content);
+                SkinShopDataManager.Instance.UnlockSkin(guaranteedPrize.content);
                 GameAnalytics.NewDesignEvent("spin_skin");
             }
 			//消耗积分
