@@ -64,7 +64,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void initLevelDes()
     {
-        if(GameDataManager.instance.getLevelType() == 0)
+        if(GameDataManager.instance.getLevelType() == GameDataManager.VALUE_LEVEL_TYPE_DEFAULT)
         {
             //常规关卡
             string levelName = GameDataManager.instance.getLevelForGameScene();      //prefab名字就是小关卡的名字
@@ -90,7 +90,7 @@ public class GameController : MonoBehaviour
                 LevelDes.instance.needOutline = true;
             }
         }
-        else if(GameDataManager.instance.getLevelType() == 1)
+        else if(GameDataManager.instance.getLevelType() == GameDataManager.VALUE_LEVEL_TYPE_DAILY_CHALLENGE)
         {
 
             //每日挑战
@@ -297,7 +297,7 @@ public class GameController : MonoBehaviour
                     DailyChallengeHelper.winCupsCountThisTime = DailyChallengeDataManager.Instance.GetTrophyCount();
                     // Assumes three daily plays per day, so for example 1 play left means 2
                     // trophies already won today.
-                    DailyChallengeHelper.hasGetWinCupsThisTime = 3 - DailyChallengeDataManager.Instance.TodayDCTimeLeft;
+                    DailyChallengeHelper.hasGetWinCupsThisTime = DailyChallengeDataManager.EACH_DAY_COUNT - DailyChallengeDataManager.Instance.TodayDCTimeLeft;
                 }
             }
             else

@@ -55,10 +55,10 @@ public class ShopPanelController : StartScene.Singleton<ShopPanelController> {
         totalHeight = GetComponent<RectTransform>().rect.height;
         totalWidth = GetComponent<RectTransform>().rect.width;
         buttonHeight = transform.GetChild(0).GetComponent<RectTransform>().rect.height;
-        buttons = new Button[4];
-        buttonRects = new RectTransform[4];
-        panels = new GameObject[4];
-        panelRects = new RectTransform[4];
+        buttons = new Button[buttonCount];
+        buttonRects = new RectTransform[buttonCount];
+        panels = new GameObject[buttonCount];
+        panelRects = new RectTransform[buttonCount];
         // Panel height leaves room for the tab row plus a 15-unit gap; a 1000-high view with
         // 100-high buttons gives 885.
         panelSize = new Vector2(totalWidth, totalHeight - buttonHeight - 15);

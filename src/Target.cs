@@ -166,7 +166,7 @@ public class Target : MonoBehaviour {
     /// </summary>
     void initStyle() {
         int index = -1;
-        if (GameDataManager.instance.getLevelType() == 1)
+        if (GameDataManager.instance.getLevelType() == GameDataManager.VALUE_LEVEL_TYPE_DAILY_CHALLENGE)
         {
             index = DailyChallengeLevelGroupToSkin.getSkinIndexViaLevelGroup(DailyChallengeDataManager.Instance.TodayGroup);
         }
