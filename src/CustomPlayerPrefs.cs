@@ -4,8 +4,8 @@ using UnityEngine;
 /// Thin static pass-through to PlayerPrefs, so all saved-setting access goes through one place.
 /// </summary>
 public class CustomPlayerPrefs {
-	public static void SetInt (string key, int i) {
-	    PlayerPrefs.SetInt (key, i);
+	public static void SetInt (string key, int value) {
+	    PlayerPrefs.SetInt (key, value);
 	}
 
 
@@ -13,8 +13,8 @@ public class CustomPlayerPrefs {
 	/// <summary>
 	/// The second argument is the value returned when the key is absent.
 	/// </summary>
-	public static int GetInt (string key, int i) {
-	    return PlayerPrefs.GetInt (key, i);
+	public static int GetInt (string key, int defaultValue) {
+	    return PlayerPrefs.GetInt (key, defaultValue);
 	}
 
 
@@ -25,28 +25,28 @@ public class CustomPlayerPrefs {
 		return PlayerPrefs.GetInt (key);
 	}
 
-	public static void SetFloat (string key, float f) {
-	    PlayerPrefs.SetFloat (key, f);
+	public static void SetFloat (string key, float value) {
+	    PlayerPrefs.SetFloat (key, value);
 	}
 
 
 
-	public static float GetFloat (string key, float f) {
-	    return PlayerPrefs.GetFloat (key, f);
+	public static float GetFloat (string key, float defaultValue) {
+	    return PlayerPrefs.GetFloat (key, defaultValue);
 	}
 
 	public static float GetFloat (string key) {
 		return PlayerPrefs.GetFloat (key);
 	}
 
-	public static void SetString (string key, string s) {
-	    PlayerPrefs.SetString (key, s);
+	public static void SetString (string key, string value) {
+	    PlayerPrefs.SetString (key, value);
 	}
 
 
 
-	public static string GetString (string key, string s) {
-	    return PlayerPrefs.GetString (key, s);
+	public static string GetString (string key, string defaultValue) {
+	    return PlayerPrefs.GetString (key, defaultValue);
 	}
 
 	public static string GetString (string key) {
@@ -58,7 +58,7 @@ public class CustomPlayerPrefs {
 	    PlayerPrefs.DeleteAll ();
 	}
 
-	public static void DeleteKey (string s) {
-	    PlayerPrefs.DeleteKey (s);
+	public static void DeleteKey (string key) {
+	    PlayerPrefs.DeleteKey (key);
 	}
 }
