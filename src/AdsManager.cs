@@ -100,8 +100,7 @@ public class AdsManager : MonoBehaviour {
 	}
 
 	private AdRequest getBannerAdRequest () {
-		AdRequest builder = new AdRequest.Builder ().Build ();
-		return builder;
+		return new AdRequest.Builder ().Build ();
 	}
 
 	/// <summary>
@@ -161,8 +160,7 @@ public class AdsManager : MonoBehaviour {
 	}
 
 	private AdRequest getInterstitialAdAdRequest () {
-		AdRequest request = new AdRequest.Builder ().Build ();
-		return request;
+		return new AdRequest.Builder ().Build ();
 	}
 
 	/// <summary>
@@ -212,8 +210,7 @@ public class AdsManager : MonoBehaviour {
 	}
 
 	private AdRequest getRewardedVideoAdRequest () {
-		AdRequest builder = new AdRequest.Builder ().Build ();
-		return builder;
+		return new AdRequest.Builder ().Build ();
 	}
 
 	public bool isInterstitialValid (string adid) {

@@ -173,7 +173,7 @@ public class Character : MonoBehaviour {
 		} else {
 			string levelForGameScene = GameDataManager.instance.getLevelForGameScene();
 			
-			string[] chapterLevelsArray = levelForGameScene.Split(new char[] {'_'});
+			string[] chapterLevelsArray = levelForGameScene.Split('_');
 			styleIndex = int.Parse(chapterLevelsArray[0]);
 		}
 
@@ -320,7 +320,7 @@ public class Character : MonoBehaviour {
 		}
 		
 		// If none of the style cases matches, bombCharacter stays null and this throws.
-		bombCharacter.transform.transform.position = transform.position;
+		bombCharacter.transform.position = transform.position;
 		AudioManager.Instance.PlayAudioEffect("fail", 1);
 		
 		// The character object is destroyed here, which also runs OnDestroy and drops its event
@@ -459,7 +459,7 @@ public class Character : MonoBehaviour {
 		if(other.gameObject.GetComponent<SliderObstacle>() != null || other.gameObject.GetComponent<LineSliderObstacle>() != null) {
 			// Only while moving on slider obstacles is speed reduced each physics step by the
 			// decay factor.
-			if(UnityEngine.Vector2.Distance(UnityEngine.Vector2.zero, rigidbody2D.velocity) > 0)
+			if(Vector2.Distance(Vector2.zero, rigidbody2D.velocity) > 0)
 			{
 				rigidbody2D.velocity = rigidbody2D.velocity * Adjustment.instance.characterDecay;
 

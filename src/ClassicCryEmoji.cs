@@ -8,7 +8,7 @@ public class ClassicCryEmoji : CryEmojiBase {
     public override void EmojiSelected()
     {
         animator.Play("Yellow");
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout1");
+        AudioManager.Instance.PlayAudioEffect("shout1");
         selectedImg.SetActive(true);
     }
 }

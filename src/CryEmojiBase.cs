@@ -25,7 +25,7 @@ public class CryEmojiBase : MonoBehaviour {
 
         animator = transform.GetChild(2).GetComponent<Animator>();
         // RewardPanelController must have run Awake before this Start, or Instance is null.
-        Singleton<RewardPanelController>.Instance.FiveSecondCountdownFinish += StopSeleted;
+        RewardPanelController.Instance.FiveSecondCountdownFinish += StopSeleted;
     }
 
     public virtual void EmojiSelected()
@@ -40,6 +40,6 @@ public class CryEmojiBase : MonoBehaviour {
 
     public void NoticePanelController()
     {
-        StartScene.Singleton<RewardPanelController>.Instance.SetCurrentClickReward(emojiNum, this);
+        RewardPanelController.Instance.SetCurrentClickReward(emojiNum, this);
     }
 }

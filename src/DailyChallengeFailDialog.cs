@@ -90,7 +90,7 @@ public class DailyChallengeFailDialog : MonoBehaviour {
         // Only indices above zero open the chest, so both -1 and 0 mean no reward.
         if (rewardIndex > 0) {
             StartCoroutine(CoroutineHelper.StartCoroutineDelay(1.0f, delegate {
-                boxDialog.onBoxClickAction = new Action(onBoxClick);
+                boxDialog.onBoxClickAction = onBoxClick;
                 boxDialog.gameObject.SetActive(true);
                 boxDialog.rewardIndex = rewardIndex;
             }));

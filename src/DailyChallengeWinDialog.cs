@@ -74,7 +74,7 @@ public class DailyChallengeWinDialog : MonoBehaviour {
         }
         if (rewardIndex > 0) {
             StartCoroutine(CoroutineHelper.StartCoroutineDelay(1.0f, delegate {
-                boxDialog.onBoxClickAction = new Action(onBoxClick);
+                boxDialog.onBoxClickAction = onBoxClick;
                 boxDialog.gameObject.SetActive(true);
                 boxDialog.rewardIndex = rewardIndex;
             }));

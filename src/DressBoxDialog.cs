@@ -22,7 +22,7 @@ public class DressBoxDialog : MonoBehaviour {
     /// </summary>
     public void openBox() {
         StartCoroutine(CoroutineHelper.StartCoroutineDelay(0.8f, delegate {
-            StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("chest", 1);
+            AudioManager.Instance.PlayAudioEffect("chest", 1);
         }));
 
         lable.text = string.Empty;

@@ -40,7 +40,7 @@ public class GameController : MonoBehaviour
         Application.targetFrameRate = 60;
         // One fixed physics step of 1/70 s, so physics runs a little faster than the 60 fps render
         // rate.
-        Time.fixedDeltaTime = 0.014285714f;
+        Time.fixedDeltaTime = 1f / 70;
         initInput();
         // Every handler registered here is unregistered in OnDestroy; keep the two lists matching,
         // or a handler left on the static EventManager may still be called after this scene is
@@ -446,9 +446,6 @@ public class GameController : MonoBehaviour
 
             //1s后打开尾部弹窗
             StartCoroutine(CoroutineHelper.StartCoroutineDelay(1.1f, () => {
-                EventMessage msgg = new EventMessage();
-                msgg.param = LevelDes.instance.levelType;
-                // Passes msg from the outer scope, not msgg. Both carry the same levelType.
                 EventManager.instance.notify("gamecontroller_after_win", msg);
             }));
         }
@@ -460,7 +457,7 @@ public class GameController : MonoBehaviour
                     EventManager.instance.notify("gameuicontroller_player_enter_next_level", null);
 
                     //播放过渡动画
-                    Singleton<FadeImgController>.Instance.StartFadeIn();
+                    FadeImgController.Instance.StartFadeIn();
             }));
         }
     }
@@ -567,7 +564,7 @@ public class GameController : MonoBehaviour
                 EventManager.instance.notify("gamecontroller_after_fail", msg);
 
                 //原DailyChallenge不需要fadeIn
-                Singleton<FadeImgController>.Instance.StartFadeIn();
+                FadeImgController.Instance.StartFadeIn();
 
                 drawingManager.gameObject.SetActive(false);
             }));

@@ -280,7 +280,7 @@ public class GameDataManager : MonoBehaviour
 		{
 			return 1;
 		}
-		string[] strs = name.Split(new char[] { '_' });
+		string[] strs = name.Split('_');
 		var chapter = Int32.Parse(strs[0]);
 		chapter = chapter >= 99 ? chapter - 98 : chapter; // 99,100用作每日挑战
         return chapter;

@@ -655,8 +655,8 @@ public class GameUIController : MonoBehaviour
             return;
         }
 
-        Singleton<FadeImgController>.Instance.StartFadeIn();
-        Singleton<AudioManager>.Instance.PlayAudioEffect("button", 1f);
+        FadeImgController.Instance.StartFadeIn();
+        AudioManager.Instance.PlayAudioEffect("button", 1f);
 
         EventManager.instance.notify("gamecontroller_reset", null);
     }
@@ -682,7 +682,7 @@ public class GameUIController : MonoBehaviour
             CustomPlayerPrefs.SetInt("LoadStartSceneMode", 2);
         }
 
-        Singleton<AudioManager>.Instance.PlayAudioEffect("button", 1f);
+        AudioManager.Instance.PlayAudioEffect("button", 1f);
         AdsManager.instance.setBannerVisiable(true);
         EventManager.instance.notify("gameuicontroller_player_click_back", null);
     }
@@ -725,7 +725,7 @@ public class GameUIController : MonoBehaviour
 
                 SceneManager.LoadScene("game");
 
-                Singleton<AudioManager>.Instance.PlayAudioEffect("button", 1f);
+                AudioManager.Instance.PlayAudioEffect("button", 1f);
 
                 EventManager.instance.notify("gameuicontroller_player_enter_next_level", null);
             }
@@ -836,12 +836,12 @@ public class GameUIController : MonoBehaviour
         // channels alone.
         if (GameDataManager.instance.getGameSound())
         {
-            Singleton<AudioManager>.Instance.audioEffect.mute = true;
+            AudioManager.Instance.audioEffect.mute = true;
         }
 
         if (GameDataManager.instance.getGameMusic())
         {
-            Singleton<AudioManager>.Instance.audioBG.mute = true;
+            AudioManager.Instance.audioBG.mute = true;
         }
     }
 
@@ -849,12 +849,12 @@ public class GameUIController : MonoBehaviour
     {
         if (GameDataManager.instance.getGameSound())
         {
-            Singleton<AudioManager>.Instance.audioEffect.mute = false;
+            AudioManager.Instance.audioEffect.mute = false;
         }
 
         if (GameDataManager.instance.getGameMusic())
         {
-            Singleton<AudioManager>.Instance.audioBG.mute = false;
+            AudioManager.Instance.audioBG.mute = false;
         }
     }
 
@@ -863,7 +863,7 @@ public class GameUIController : MonoBehaviour
         EventManager.instance.notify("gameuicontroller_player_leave_game_scene", null);
 
         AdsManager.instance.setBannerVisiable(true);
-        Singleton<AudioManager>.Instance.PlayAudioEffect("button", 1f);
+        AudioManager.Instance.PlayAudioEffect("button", 1f);
 
         // Set only after the first-time chapter prompt has run. The start scene then opens on
         // chapter 2 with scaling.

@@ -168,7 +168,7 @@ public class InterestingLevel : MonoBehaviour
         targetAnimator.Play("WakeUp");
 
         // 播放音效
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("Cartoon Hit 1", 1f);
+        AudioManager.Instance.PlayAudioEffect("Cartoon Hit 1", 1f);
 
         // 显示最后提醒
         StartCoroutine(CoroutineHelper.StartCoroutineDelay(1.5f, () =>

@@ -8,7 +8,7 @@ public class MonkeyCryEmoji : CryEmojiBase {
     public override void EmojiSelected()
     {
         animator.Play("Brown");
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout2");
+        AudioManager.Instance.PlayAudioEffect("shout2");
         selectedImg.SetActive(true);
     }
 }

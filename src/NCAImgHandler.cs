@@ -9,7 +9,7 @@ public class NCAImgHandler : MonoBehaviour , IPointerClickHandler {
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        Singleton<UICanvasManager>.Instance.ShowChapterPage();
+        UICanvasManager.Instance.ShowChapterPage();
     }
     // Use this for initialization
     void Start () {

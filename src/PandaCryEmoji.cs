@@ -8,7 +8,7 @@ public class PandaCryEmoji : CryEmojiBase {
     public override void EmojiSelected()
     {
         animator.Play("Green");
-        StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("shout3");
+        AudioManager.Instance.PlayAudioEffect("shout3");
         selectedImg.SetActive(true);
     }
 }

@@ -24,8 +24,8 @@ public class SpringObstacle : MonoBehaviour {
 
     // Use this for initialization
     void Start () {
-        ((Component)boxCollider2D).GetComponent<Rigidbody2D>().collisionDetectionMode = CollisionDetectionMode2D.Continuous;
-        ((Component)boxCollider2D).GetComponent<Rigidbody2D>().mass = 10;
+        boxCollider2D.GetComponent<Rigidbody2D>().collisionDetectionMode = CollisionDetectionMode2D.Continuous;
+        boxCollider2D.GetComponent<Rigidbody2D>().mass = 10;
 
 
         // Sorting is only changed in play mode, so the editor never adds the offset again on every
@@ -91,10 +91,10 @@ public class SpringObstacle : MonoBehaviour {
         // becomes Dynamic so the joint can carry it.
         if (targetRigidbody2D == null)
         {
-            ((Component)boxCollider2D).GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            boxCollider2D.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
         }
         else {
-            ((Component)boxCollider2D).GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
+            boxCollider2D.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
         }
         
     }

@@ -272,27 +272,27 @@ public class Target : MonoBehaviour {
         targetAnimator.Play("Win");
         switch (style) {
             case CharacterStyle.Face:               
-                StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("ball_hit", 1.0f);
+                AudioManager.Instance.PlayAudioEffect("ball_hit", 1.0f);
                 StartCoroutine(CoroutineHelper.StartCoroutineDelay(0.25f, () => {
-                    StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("dog_sound", 1.0f);
+                    AudioManager.Instance.PlayAudioEffect("dog_sound", 1.0f);
                 }));
                 break;
             case CharacterStyle.Monkey:                
-                StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("snowball_hit", 1.0f);
+                AudioManager.Instance.PlayAudioEffect("snowball_hit", 1.0f);
                 StartCoroutine(CoroutineHelper.StartCoroutineDelay(0.25f, () => {
-                    StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("bear_wake", 1.0f);
+                    AudioManager.Instance.PlayAudioEffect("bear_wake", 1.0f);
                 }));
                 break;
             case CharacterStyle.BasketBall: 
-                StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("apple_hit", 1.0f);
+                AudioManager.Instance.PlayAudioEffect("apple_hit", 1.0f);
                 StartCoroutine(CoroutineHelper.StartCoroutineDelay(0.5f, () => {
-                    StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("male_laugh", 1.0f);
+                    AudioManager.Instance.PlayAudioEffect("male_laugh", 1.0f);
                 }));
                 break;
             case CharacterStyle.Panda:
-                StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("bread_hit", 1.0f);
+                AudioManager.Instance.PlayAudioEffect("bread_hit", 1.0f);
                 StartCoroutine(CoroutineHelper.StartCoroutineDelay(0.25f, () => {
-                    StartScene.Singleton<AudioManager>.Instance.PlayAudioEffect("girl_sound", 1.0f);
+                    AudioManager.Instance.PlayAudioEffect("girl_sound", 1.0f);
                 }));
                 break;
         }

@@ -78,7 +78,7 @@ public class TutorialSetting : MonoBehaviour {
         //画笔定位在起始点
         penPicture.transform.position = allPath[0][0];
         // The pen forwards iTween's completion to this handler, which plays the following path.
-        penPicture.AddComponent<PenController>().moveToEnd += new MoveToEnd(OnMoveToEnd);
+        penPicture.AddComponent<PenController>().moveToEnd += OnMoveToEnd;
         penPicture.SetActive(false);
 	}
 

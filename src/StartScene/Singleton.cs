@@ -11,7 +11,7 @@ namespace StartScene
 		private static T _instance;
 		public static T Instance
 		{
-			get { return Singleton<T>._instance; }
+			get { return _instance; }
 		}
 		protected void Awake()
 		{
