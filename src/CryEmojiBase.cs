@@ -1,4 +1,3 @@
-using StartScene;
 using UnityEngine;
 
 /// <summary>

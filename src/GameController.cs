@@ -1,7 +1,6 @@
 using UnityEngine;
 using EasyMessageSystem;
 using GameAnalyticsSDK;
-using StartScene;
 
 /// <summary>
 /// Drives one play of a level: picks and loads the level in Awake, fits it to the screen in Start,

@@ -2,7 +2,6 @@ using EasyMessageSystem;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using StartScene;
 using System.Collections.Generic;
 using System;
 using System.Collections;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using StartScene;
 
 /// <summary>
 /// A click opens the chapter page.
